@@ -1,0 +1,12 @@
+public enum AnimationEasing
+{
+	linear = 0,
+	easeQuadIn,
+	easeQuadOut,
+	easeCubicIn,
+	easeCubicOut,
+	easeQuarticIn,
+	easeQuarticOut,
+	easeCircleIn,
+	easeCircleOut
+}

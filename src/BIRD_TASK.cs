@@ -1,0 +1,6 @@
+public enum BIRD_TASK
+{
+    IDLE,
+    WANDER,
+    GOTO_ANCHOR
+}

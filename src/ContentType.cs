@@ -1,0 +1,6 @@
+public enum ContentType 
+{ 
+	picture, 
+	video,
+	text,
+}

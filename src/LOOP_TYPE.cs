@@ -1,0 +1,6 @@
+public enum LOOP_TYPE 
+{ 
+	NONE = 0, 
+	HARD_LOOP, 
+	SOFT_LOOP 
+}

@@ -1,0 +1,5 @@
+public enum NAV_DIRECTION 
+{ 
+	RIGHT = 0, 
+	LEFT 
+}

@@ -1,0 +1,13 @@
+public enum ZOOM_VALUE
+{
+	ZOOM1 = 0,
+	ZOOM2,
+	ZOOM3,
+	ZOOM4,
+	ZOOM5,
+	ZOOM6,
+	ZOOM7,
+	MAX_ZOOM,
+
+	ZOOM_NONE = -1
+}
