@@ -1,5 +1,6 @@
 using UnityEngine;
 
+[System.Serializable]
 public struct FLIGHT_AREA_DATAS
 {
     public float m_fMinY;

@@ -366,7 +366,7 @@ public class GUIAnimator : MonoBehaviour {
 	/// <param name="_fAnimationDuration">The duration of the effect transition, in second</param>
 	/// <param name="_aeEaseType">The type of easing function to use</param>
 	/// <param name="_bAbsolute">If <c>false</c>, sets a relative transformation from the current state.</param>
-	public static void ScaleTo(RectTransform _rctTransf, float _fNewX, float _fNewY, float _fBeginTime, float _fAnimationDuration, AnimationEasing _aeEaseType, Action<object> _aCallback = null, object _aobjCallbackParams = null, bool _bAbsolute = true) {
+	public static void ScaleTo(RectTransform _rctTransf, float _fNewX, float _fNewY, float _fBeginTime, float _fAnimationDuration, AnimationEasing _aeEaseType = AnimationEasing.linear, Action<object> _aCallback = null, object _aobjCallbackParams = null, bool _bAbsolute = true) {
 		// Builds an entry with no start values; Update fills them in when the delay ends. The
 		// total duration stores delay plus duration, which both the progress ratio and the
 		// replacement test below rely on.

@@ -1,6 +1,0 @@
-public enum BIRD_TASK
-{
-    IDLE,
-    WANDER,
-    GOTO_ANCHOR
-}
