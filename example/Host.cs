@@ -175,7 +175,7 @@ namespace Example
 			int iSteps = Math.Max(1, (int)Math.Round(_fSeconds / Engine.FRAME_STEP));
 			for (int i = 1; i <= iSteps; i++)
 			{
-				Input.SetMousePosition(Vector2.Lerp(_vFrom, _vTo, (float)i / iSteps));
+				Input.SetMousePosition(_vFrom + (_vTo - _vFrom) * ((float)i / iSteps));
 				Frame();
 			}
 			Input.SetMouseButton(0, false);
@@ -195,9 +195,11 @@ namespace Example
 		}
 
 		// A public method called as a scene's UI event would; "-" as NAME for a static one.
-		public void Call(string _strName, string _strMethod, string _strArg)
+		// Arguments are separated by spaces; optional parameters left out keep their defaults.
+		public void Call(string _strName, string _strMethod, string _strArgs)
 		{
 			string[] parts = _strMethod.Split('.');
+			string[] arrArgs = _strArgs == null ? new string[0] : _strArgs.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			object target = null;
 			Type type;
 			if (_strName == "-")
@@ -210,11 +212,15 @@ namespace Example
 			if (type == null)
 				throw new ArgumentException("no component " + parts[0] + " on " + _strName);
 			MethodInfo mi = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-				.FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (_strArg == null ? 0 : 1));
+				.FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length >= arrArgs.Length
+					&& m.GetParameters().Count(p => !p.IsOptional) <= arrArgs.Length);
 			if (mi == null)
 				throw new ArgumentException("no method " + _strMethod);
-			object[] args = _strArg == null ? null : new[] { Convert(_strArg, mi.GetParameters()[0].ParameterType) };
-			mi.Invoke(mi.IsStatic ? null : target, args);
+			ParameterInfo[] pars = mi.GetParameters();
+			object[] args = pars.Select((p, i) => i < arrArgs.Length ? Convert(arrArgs[i], p.ParameterType) : p.DefaultValue).ToArray();
+			object ret = mi.Invoke(mi.IsStatic ? null : target, args);
+			if (mi.ReturnType != typeof(void))
+				m_out.WriteLine("=> " + (ret is System.Collections.IEnumerable && !(ret is string) ? string.Join(", ", ((System.Collections.IEnumerable)ret).Cast<object>()) : ret));
 		}
 
 		private static object Convert(string _s, Type _t)
@@ -256,16 +262,19 @@ namespace Example
 						s += " " + strType + ".color=" + C(r.sharedMaterial.color);
 					continue;
 				}
-				foreach (string strProp in new[] { "color", "text", "texture" })
+				foreach (string strProp in new[] { "color", "text", "texture", "pixelInset" })
 				{
 					PropertyInfo p = c.GetType().GetProperty(strProp, BindingFlags.Public | BindingFlags.Instance);
-					object v = p?.GetValue(c);
+					FieldInfo f = c.GetType().GetField(strProp, BindingFlags.Public | BindingFlags.Instance);
+					object v = p != null ? p.GetValue(c) : f?.GetValue(c);
 					if (v is Color)
 						s += " " + strType + ".color=" + C((Color)v);
 					else if (v is string)
 						s += " " + strType + ".text=\"" + ((string)v).Replace("\n", "\\n") + "\"";
 					else if (v is Texture)
 						s += " " + strType + ".texture=" + ((Texture)v).name + ":" + ((Texture)v).width + "x" + ((Texture)v).height;
+					else if (v is Rect)
+						s += string.Format(CultureInfo.InvariantCulture, " {0}.{1}=({2:0.##}, {3:0.##}, {4:0.##}, {5:0.##})", strType, strProp, ((Rect)v).x, ((Rect)v).y, ((Rect)v).width, ((Rect)v).height);
 				}
 			}
 			return s;

@@ -340,7 +340,7 @@ public class GUIManager : MonoBehaviour
 		}
 
 		m_colTemp = m_imgApptFullscreenScroll.color;
-		m_colTemp.a = m_fApptFullScreenScrollStartAlpha * m_fApptFullScreenRatio;
+		m_colTemp.a = (m_bOpaqueBackgroundFullscreenImage ? 1f : m_fApptFullScreenScrollStartAlpha) * m_fApptFullScreenRatio;
 		m_imgApptFullscreenScroll.color = m_colTemp;
 
 		m_colTemp = m_rimgApptFullscreenImage.color;
@@ -911,6 +911,7 @@ public class GUIManager : MonoBehaviour
 			goBalcon.GetComponent<ImageAppartScript>().SetIndice(iMedia + 1);
 			StartCoroutine(chargerImageAppart(m_dicBalconEtBackground[sAppartName].m_sBalconPictureUrl, goBalcon, iPosition, goMenu, goPanelScroll, true, _bStartMinimized));
 			m_lstImagesAppart.Add(goBalcon);
+			StartCoroutine(chargerImageBackground(m_dicBalconEtBackground[sAppartName].m_sBackgroundPictureUrl));
 
 			goImageModel.SetActive(false);
 			goTextModel.SetActive(false);
@@ -1273,10 +1274,13 @@ public class GUIManager : MonoBehaviour
 
 	public void PointerDownCloseMenuWithFinger()
 	{
+		m_vCoordMouseDownCloseMenu = Input.mousePosition;
+		m_bReadyCloseMenuWithFinger = true;
 	}
 
 	public void PointerUpCloseMenuWithFinger()
 	{
+		m_bReadyCloseMenuWithFinger = false;
 	}
 
 	public void UpdateScrollbarAppartViewMenu()
@@ -1792,6 +1796,15 @@ public class GUIManager : MonoBehaviour
 			}
 		} else {
 			yield return null;
+		}
+	}
+
+	private IEnumerator chargerImageBackground(string url)
+	{
+		if (url != null) {
+			WWW linkstream = new WWW(BuildAssetPath(url));
+			yield return linkstream;
+			m_rimgApptFullscreenBGImage.texture = linkstream.texture;
 		}
 	}
 

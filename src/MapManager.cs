@@ -242,5 +242,6 @@ public class MapManager : MonoBehaviour {
 	}
 	
 	public static void gotoLastMap(GameObject _goClicked) {
+		gotoLastMap(false);
 	}
 }

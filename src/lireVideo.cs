@@ -16,11 +16,15 @@ public class lireVideo : MonoBehaviour {
 
     private static AudioSource	aud;
 
+    private static MovieTexture	m_movVideo;
+
     private static lireVideo m_singleton;
 
     // Use this for initialization
     void Start () 
 	{
+		m_singleton = this;
+		aud = GetComponent<AudioSource>();
     }
 
     // Get Singleton
@@ -31,19 +35,47 @@ public class lireVideo : MonoBehaviour {
 
     public void lancerLectureVideo(string ur, int padd)
 	{
+		StartCoroutine(lancerLectureVideoRoutine(ur, padd));
     }
 
+    // Loads the video from StreamingAssets (url relative to it), then plays it with its sound
     private IEnumerator lancerLectureVideoRoutine(string url, int padding)
     {
-        return null;
+		m_iPadding = padding;
+		activerFond();
+		WWW www = new WWW("file://" + Application.streamingAssetsPath + "/" + url);
+		yield return www;
+		m_movVideo = www.movie;
+		aud.clip = m_movVideo.audioClip;
+		m_movVideo.Play();
+		aud.Play();
+		RefreshSize();
+		displayVideo = true;
     }
 
     public static void stopperLectureVideo()
 	{
+		if(m_singleton != null)
+			m_singleton.StopAllCoroutines();
+		if(m_movVideo != null)
+			m_movVideo.Stop();
+		if(aud != null)
+			aud.Stop();
+		displayVideo = false;
+		desactiverFond();
     }
 
 	public static void activerFond()
 	{
+		if(textureFond == null)
+		{
+			textureFond = new Texture2D(1, 1);
+			textureFond.SetPixel(0, 0, Color.black);
+			textureFond.Apply();
+		}
+		afficherFond = true;
+		needFadeSmoothly = false;
+		alpha = 1.0f;
 	}
 	
 	public static void desactiverFond()
@@ -59,12 +91,36 @@ public class lireVideo : MonoBehaviour {
 		return displayVideo;
 	}
 
+	// The video fills the screen less the padding on each side
 	public static void RefreshSize()
     {
+		x = m_iPadding;
+		y = m_iPadding;
+		width = Screen.width - 2 * m_iPadding;
+		height = Screen.height - 2 * m_iPadding;
     }
 
 	void OnGUI()
 	{
+		if(afficherFond || needFadeSmoothly)
+		{
+			if(needFadeSmoothly)
+			{
+				alpha -= Time.deltaTime;
+				if(alpha <= 0.0f)
+				{
+					alpha = 0.0f;
+					needFadeSmoothly = false;
+				}
+			}
+			Color colPrevious = GUI.color;
+			GUI.color = new Color(1.0f, 1.0f, 1.0f, alpha);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), textureFond);
+			GUI.color = colPrevious;
+		}
+
+		if(displayVideo)
+			GUI.DrawTexture(new Rect(x, y, width, height), m_movVideo);
     }
 
     void OnApplicationQuit()

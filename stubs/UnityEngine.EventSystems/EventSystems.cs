@@ -193,4 +193,28 @@ namespace UnityEngine.EventSystems
 			}
 		}
 	}
+
+	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1 }
+
+	// The scene's event trigger: calls its entries' listeners on pointer enter / exit.
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+	{
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public UnityEngine.Events.UnityEvent callback = new UnityEngine.Events.UnityEvent();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+
+		private void Execute(EventTriggerType _type)
+		{
+			foreach (Entry e in triggers)
+				if (e.eventID == _type)
+					e.callback.Invoke();
+		}
+
+		public void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter); }
+		public void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit); }
+	}
 }

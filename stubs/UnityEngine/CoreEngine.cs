@@ -472,8 +472,6 @@ namespace UnityEngine
 			go.layer = _src.layer;
 			go.m_bActiveSelf = _src.m_bActiveSelf;
 			go.transform.CopyFrom(_src.transform);
-			go.transform.m_parent = null;
-			go.transform.m_lstChildren.Clear();
 			_map[_src.transform] = go.transform;
 			foreach (Component c in _src.m_lstComponents)
 			{

@@ -327,7 +327,7 @@ namespace UnityEngine
 		internal void ReplaceTransform(Transform _new)
 		{
 			Transform old = m_transform;
-			_new.CopyFrom(old);
+			_new.TakePlaceOf(old);
 			m_lstComponents[m_lstComponents.IndexOf(old)] = _new;
 			_new.m_goOwner = this;
 			m_transform = _new;

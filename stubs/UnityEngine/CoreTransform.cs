@@ -13,14 +13,21 @@ namespace UnityEngine
 		private Quaternion m_qLocalRotation = Quaternion.identity;
 		private Vector3 m_vLocalScale = Vector3.one;
 
-		internal virtual void CopyFrom(Transform _t)
+		// Takes _t's place in the hierarchy (a transform replaced by a RectTransform).
+		internal void TakePlaceOf(Transform _t)
 		{
+			CopyFrom(_t);
 			m_parent = _t.m_parent;
 			if (m_parent != null)
 				m_parent.m_lstChildren[m_parent.m_lstChildren.IndexOf(_t)] = this;
 			m_lstChildren.AddRange(_t.m_lstChildren);
 			foreach (Transform child in m_lstChildren)
 				child.m_parent = this;
+		}
+
+		// The local values only.
+		internal virtual void CopyFrom(Transform _t)
+		{
 			m_vLocalPosition = _t.m_vLocalPosition;
 			m_qLocalRotation = _t.m_qLocalRotation;
 			m_vLocalScale = _t.m_vLocalScale;
