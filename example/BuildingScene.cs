@@ -122,13 +122,12 @@ namespace Example
 
 		private static void BuildBuilding()
 		{
-			// Part k is the building cut down to 4 - k floors: lowering part k+1 over part k peels one floor off.
+			// Part k is floor k: going to part k - 1 lifts floor k off (up to BuildingManager's stored height, hidden).
 			GameObject goBuilding = SceneKit.Obj("Building");
 			for (int k = 0; k < 4; k++)
 			{
 				GameObject goPart = SceneKit.Obj("Building_" + k, goBuilding, Vector3.zero, "Building");
-				for (int f = 0; f < 4 - k; f++)
-					Mesh("Building_" + k + "_Floor" + f, goPart, new Vector3(0f, 1.5f + 3f * f, 0f), new Vector3(20f, 3f, 14f), C(0.90f, 0.88f, 0.82f));
+				Mesh("Building_" + k + "_Floor", goPart, new Vector3(0f, 1.5f + 3f * k, 0f), new Vector3(20f, 3f, 14f), C(0.90f, 0.88f, 0.82f));
 			}
 
 			// BlinkingNeons: a sign on the roof edge cycling through its colours
@@ -237,6 +236,7 @@ namespace Example
 			poi.m_bConstrainY = true;
 			poi.m_fFadeTime = 0.5f;
 			poi.m_texOverCursor = new Texture2D(32, 32);
+			poi.m_texOverCursor.name = "Cursor_POI";
 		}
 
 		// ---- VegetationManager with its ClickableVegetation zones (the POI button's target) -----------------------
@@ -345,7 +345,8 @@ namespace Example
 			aero.m_fWarmTime = 1f;
 			SceneKit.Obj("Birds");
 
-			GameObject goArea = Mesh("ASFlightArea_Park", null, new Vector3(30f, 40f, 30f), new Vector3(60f, 20f, 60f), C(0.5f, 0.8f, 1f, 0.2f), "ASFlightArea");
+			// The area (a cylinder: radius 35 m, 10 to 34 m high) holds the roof anchor; the lamp is just below it
+			GameObject goArea = Mesh("ASFlightArea_Park", null, new Vector3(10f, 22f, -10f), new Vector3(70f, 24f, 70f), C(0.5f, 0.8f, 1f, 0.2f), "ASFlightArea");
 			goArea.AddComponent<ASFlightArea>();
 			Anchor("ASAnchor_Roof", new Vector3(0f, 12.2f, 0f), goArea);
 			Anchor("ASAnchor_Lamp", new Vector3(20f, 5f, -20f), goArea);
@@ -418,7 +419,7 @@ namespace Example
 			bb.m_goTrafic = _goTrafic;
 			bb.m_fMinHeight = 5f;
 			bb.m_fSwitchPartTime = 1f;
-			bb.m_iStartAtPart = 0;
+			bb.m_iStartAtPart = 3;      // all four floors
 			// city (surroundings, POIs, traffic), district (surroundings, traffic), building (layers), 4 corner views
 			bb.m_aZooms = new ZOOM_INFOS[] {
 				Zoom(ZOOM_VALUE.ZOOM1, 120f, 70f, true, true, false, true, agoWatch[0], Vector2.zero, new Vector2(-20f, 25f)),
@@ -481,7 +482,7 @@ namespace Example
 			sc.m_trsLinkedCam = _camBuilding.transform;
 			sc.m_fRotationBySecond = _bDay ? 0.4f : 0.2f;
 
-			// MovingBuilding: the tower's top rises as the camera comes closer
+			// MovingBuilding: the tower's top, raised 10 m when seen from afar, comes down as the camera closes in from 150 m to 60 m
 			GameObject goTower = SceneKit.Obj("Tower", null, new Vector3(-45f, 0f, 45f));
 			Mesh("Tower_Body", goTower, new Vector3(0f, 15f, 0f), new Vector3(8f, 30f, 8f), C(0.6f, 0.65f, 0.7f));
 			GameObject goTop = SceneKit.Obj("Tower_TopAnchor", goTower, new Vector3(0f, 30f, 0f));
@@ -540,7 +541,11 @@ namespace Example
 
 			// Behind the menus: the apartment's background picture and the panel that takes the model's drags
 			Raw("ImageAppartFullscreenBackgroundImage", goCanvas, W, H);
-			Img("MoveAppartPanel", goCanvas, W, H, 0f, 0f, C(1f, 1f, 1f, 0f));
+			EventTrigger et = Img("MoveAppartPanel", goCanvas, W, H, 0f, 0f, C(1f, 1f, 1f, 0f)).AddComponent<EventTrigger>();
+			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerEnter });
+			et.triggers[0].callback.AddListener(_gum.AllowAppartModelMove);
+			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerExit });
+			et.triggers[1].callback.AddListener(_gum.ForbidAppartModelMove);
 
 			// Zoom buttons: the grids, the button model (cloned per zoom of the data), day/night buttons
 			GameObject goGridHor = Pivot(Ui("GridZoomButtonHor", goCanvas, 160f, 360f, -W / 2f, 0f), 0f, 0.5f);
@@ -609,9 +614,12 @@ namespace Example
 			goBack360.AddComponent<Button>().onClick.AddListener(() => _gum.LaunchFadeFrom360ToBuilding());
 			Raw("BackFrom360Icon", goBack360, 60f, 60f);
 
-			// Full-screen picture: backdrop, scroll panel (Image + ScrollRect) holding the picture
-			Img("ImageAppartFullscreenBackground", goCanvas, W, H, 0f, 0f, C(0f, 0f, 0f, 0.7f));
+			// Full-screen picture: backdrop (a click on it closes a video), scroll panel (Image + ScrollRect, the wheel zooms)
+			Img("ImageAppartFullscreenBackground", goCanvas, W, H, 0f, 0f, C(0f, 0f, 0f, 0.7f)).AddComponent<Button>().onClick.AddListener(_gum.ClickImageAppartFullscreen);
 			GameObject goFsPanel = Img("ImageAppartFullscreenScrollPanel", goCanvas, W, H, 0f, 0f, C(0f, 0f, 0f, 0.85f));
+			EventTrigger etFs = goFsPanel.AddComponent<EventTrigger>();
+			etFs.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.Scroll });
+			etFs.triggers[0].callback.AddListener(_gum.OnScrollImageAppartFullscreen);
 			GameObject goFsImage = Raw("ImageAppartFullscreen", goFsPanel, W, H);
 			goFsImage.AddComponent<ImageAppartFullscreenScript>();
 			goFsPanel.AddComponent<ScrollRect>().content = (RectTransform)goFsImage.transform;

@@ -93,9 +93,10 @@ namespace Example
 		{
 			int iNth = 1;
 			int iHash = _strName.LastIndexOf('#');
-			if (iHash > 0)
+			int iK;
+			if (iHash > 0 && int.TryParse(_strName.Substring(iHash + 1), out iK))
 			{
-				iNth = int.Parse(_strName.Substring(iHash + 1));
+				iNth = iK;
 				_strName = _strName.Substring(0, iHash);
 			}
 			string[] path = _strName.Split('/');
@@ -141,7 +142,7 @@ namespace Example
 				case "click": Click(new Vector2(F(a[1]), F(a[2]))); break;
 				case "clickon": Click(ScreenPointOf(FindObject(a[1]))); break;
 				case "drag": Drag(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), F(a[5])); break;
-				case "scroll": Input.SetScroll(F(a[1])); Frame(); break;
+				case "scroll": Input.SetScroll(F(a[1])); EventSystem.SimulateScroll(EventSystem.pointerOverObject); Frame(); break;
 				case "pinch": Pinch(F(a[1])); break;
 				case "key": Input.SetKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); Frame(); break;
 				case "ui": EventSystem.SimulateClick(FindObject(a[1])); Frame(); break;
@@ -207,25 +208,58 @@ namespace Example
 			else
 			{
 				target = FindObject(_strName).GetComponent(parts[0]);
+				// COMPONENT.FIELD[.INDEX].METHOD: a method of an object that the component holds (as its editor calls it)
+				for (int i = 1; i < parts.Length - 1 && target != null; i++)
+					target = target is System.Collections.IList && int.TryParse(parts[i], out int k) ? ((System.Collections.IList)target)[k] : target.GetType().GetField(parts[i])?.GetValue(target);
 				type = target?.GetType();
 			}
 			if (type == null)
 				throw new ArgumentException("no component " + parts[0] + " on " + _strName);
-			MethodInfo mi = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-				.FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length >= arrArgs.Length
-					&& m.GetParameters().Count(p => !p.IsOptional) <= arrArgs.Length);
+			MethodInfo mi = null;
+			object[] args = null;
+			foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+			{
+				ParameterInfo[] pars = m.GetParameters();
+				if (mi != null || m.Name != parts[parts.Length - 1] || pars.Length < arrArgs.Length || pars.Count(p => !p.IsOptional) > arrArgs.Length)
+					continue;
+				try
+				{
+					args = pars.Select((p, i) => i < arrArgs.Length ? Convert(arrArgs[i], p.ParameterType) : p.DefaultValue).ToArray();
+					mi = m;
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException)
+				{
+				}
+			}
 			if (mi == null)
 				throw new ArgumentException("no method " + _strMethod);
-			ParameterInfo[] pars = mi.GetParameters();
-			object[] args = pars.Select((p, i) => i < arrArgs.Length ? Convert(arrArgs[i], p.ParameterType) : p.DefaultValue).ToArray();
-			object ret = mi.Invoke(mi.IsStatic ? null : target, args);
+			object ret;
+			try
+			{
+				ret = mi.Invoke(mi.IsStatic ? null : target, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				// As an event handler's exception in Unity: logged, the app goes on.
+				Debug.LogException(e.InnerException);
+				return;
+			}
 			if (mi.ReturnType != typeof(void))
 				m_out.WriteLine("=> " + (ret is System.Collections.IEnumerable && !(ret is string) ? string.Join(", ", ((System.Collections.IEnumerable)ret).Cast<object>()) : ret));
 		}
 
 		private static object Convert(string _s, Type _t)
 		{
-			if (_t == typeof(string)) return _s;
+			if (_t == typeof(string)) return _s == "\"\"" ? "" : _s;
+			if (_t.IsArray)
+			{
+				// A comma-separated list
+				string[] arrItems = _s.Split(',');
+				Array arr = Array.CreateInstance(_t.GetElementType(), arrItems.Length);
+				for (int i = 0; i < arrItems.Length; i++)
+					arr.SetValue(Convert(arrItems[i], _t.GetElementType()), i);
+				return arr;
+			}
 			if (_t == typeof(GameObject)) return FindObject(_s);
 			if (_t.IsEnum) return Enum.Parse(_t, _s);
 			if (_t == typeof(object)) return null;

@@ -985,6 +985,7 @@ public class GUIManager : MonoBehaviour
 					goMedia.GetComponent<ImageAppartScript>().SetIsVideo(false);
 					goMedia.GetComponent<ImageAppartScript>().SetSrcImage(media.m_sPictureUrl);
 					goMedia.GetComponent<ImageAppartScript>().SetIndice(iMedia);
+					goMedia.GetComponent<ImageAppartScript>().SetOpaqueBackground(media.m_bOpaqueBackground);
 					StartCoroutine(chargerImageAppart(media.m_sPictureUrl, goMedia, iPosition, goMenu, goPanelScroll, false, _bStartMinimized));
 					break;
 				case ContentType.video:
@@ -1438,9 +1439,9 @@ public class GUIManager : MonoBehaviour
 		} else {
 			ShowApptViewMenu(true, 0f, 0f);
 			ShowStagesButtons();
+			ShowEditStageContainer();
 		}
 		ShowReturnToBuildingButton();
-		ShowEditStageContainer();
 		m_goApptViewMoveAppartPanel.SetActive(true);
 		m_bAppartModelCanMove = false;
 		RefreshMenusToDesactivate();

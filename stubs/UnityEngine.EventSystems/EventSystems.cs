@@ -29,6 +29,11 @@ namespace UnityEngine.EventSystems
 		void OnPointerExit(PointerEventData eventData);
 	}
 
+	public interface IScrollHandler : IEventSystemHandler
+	{
+		void OnScroll(PointerEventData eventData);
+	}
+
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem)
@@ -137,6 +142,20 @@ namespace UnityEngine.EventSystems
 			pointerOverObject = _go;
 		}
 
+		// The wheel turns over _go: the first object from _go up its parents that handles it gets OnScroll.
+		public static void SimulateScroll(GameObject _go)
+		{
+			for (Transform t = _go != null ? _go.transform : null; t != null; t = t.parent)
+			{
+				List<IScrollHandler> lst = Handlers<IScrollHandler>(t.gameObject);
+				PointerEventData data = NewData();
+				foreach (IScrollHandler h in lst)
+					Execute(() => h.OnScroll(data));
+				if (lst.Count > 0)
+					return;
+			}
+		}
+
 		// The pointer leaves _go (and so its entered parents): OnPointerExit, pointerOverObject cleared.
 		public static void SimulateExit(GameObject _go)
 		{
@@ -194,10 +213,10 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1 }
+	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, Scroll = 7 }
 
-	// The scene's event trigger: calls its entries' listeners on pointer enter / exit.
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+	// The scene's event trigger: calls its entries' listeners on pointer enter / exit / scroll.
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IScrollHandler
 	{
 		public class Entry
 		{
@@ -216,5 +235,6 @@ namespace UnityEngine.EventSystems
 
 		public void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter); }
 		public void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit); }
+		public void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll); }
 	}
 }

@@ -185,7 +185,7 @@ namespace UnityEngine
             float step = Math.Clamp(maxRadiansDelta, angle - Mathf.PI, angle);
             float newLen = Mathf.MoveTowards(lenA, lenB, maxMagnitudeDelta);
             Vector3 axis = Cross(dirA, dirB);
-            if (axis.sqrMagnitude < 1e-12f)
+            if (axis.sqrMagnitude < 1e-10f)    // below normalized's 1e-5 cut: no usable axis
             {
                 if (angle < 1f)
                 {

@@ -270,7 +270,7 @@ namespace UnityEngine
     public static class RenderSettings
     {
         // Unity's default ambient sky colour.
-        public static Color ambientSkyColor = new Color(0.212f, 0.227f, 0.259f, 1f);
+        public static Color ambientSkyColor { get; set; } = new Color(0.212f, 0.227f, 0.259f, 1f);
     }
 
     public enum CursorMode
