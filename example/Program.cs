@@ -16,8 +16,9 @@ namespace Example
 				{
 					host.Run(strLine);
 				}
-				catch (ArgumentException e)
+				catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
 				{
+					// A command with a wrong name or arguments.
 					Console.WriteLine("host: " + e.Message);
 				}
 			}
