@@ -496,7 +496,7 @@ namespace UnityEngine
 			for (Type t = _src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly && !bEngine)
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly && !bEngine)
 						continue;
 					bool bEngineField = t.Assembly == typeof(Object).Assembly;
 					if (!bEngineField && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
