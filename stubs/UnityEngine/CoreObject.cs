@@ -444,6 +444,11 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + _strMethod + " has no receiver!");
 		}
 
+		public void SendMessage(string _strMethod, SendMessageOptions _options)
+		{
+			SendMessage(_strMethod, null, _options);
+		}
+
 		public static GameObject Find(string _strName)
 		{
 			string[] path = _strName.Trim('/').Split('/');
