@@ -101,14 +101,8 @@ namespace Example
 			}
 			string[] path = _strName.Split('/');
 			foreach (GameObject go in GameObject.ms_lstAll.Where(g => !g.m_bDestroyed).OrderBy(g => g.activeInHierarchy ? 0 : 1))
-			{
-				Transform t = go.transform;
-				bool bMatch = true;
-				for (int i = path.Length - 1; i >= 0 && bMatch; i--, t = t?.parent)
-					bMatch = t != null && t.name == path[i];
-				if (bMatch && --iNth == 0)
+				if (go.MatchesPath(path) && --iNth == 0)
 					return go;
-			}
 			throw new ArgumentException("no object " + _strName);
 		}
 

@@ -17,7 +17,7 @@ namespace Tests
 		public HostRun(string _strScene, int _iFrames = 3)
 		{
 			Console.SetOut(m_output);
-			Engine.UnloadScene(true);
+			Engine.UnloadScene();
 			m_host = new Host(m_output);
 			m_host.Load(_strScene);
 			m_host.Frames(_iFrames);

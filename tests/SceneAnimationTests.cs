@@ -9,7 +9,7 @@ namespace Tests
 		[Fact]
 		public void RotateTranslateAndScaleEndWhereTheirSettingsPutThem()
 		{
-			Engine.UnloadScene(true);
+			Engine.UnloadScene();
 			Engine.BeginSceneLoad();
 			Rotate rot = new GameObject("Rotating").AddComponent<Rotate>();
 			rot.m_fAxisXRotationBySecond = 0.0f;

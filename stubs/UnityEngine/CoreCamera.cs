@@ -74,19 +74,8 @@ namespace UnityEngine
 				Renderer rend = GetComponent<Renderer>();
 				if (rend != null)
 					return rend.bounds;
-				return CubeBounds(Vector3.zero, Vector3.one);
+				return transform.WorldBounds(Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f));
 			}
-		}
-
-		protected Bounds CubeBounds(Vector3 _vCenter, Vector3 _vSize)
-		{
-			Bounds b = new Bounds(transform.TransformPoint(_vCenter), Vector3.zero);
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 vCorner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
-				b.Encapsulate(transform.TransformPoint(_vCenter + Vector3.Scale(vCorner, _vSize)));
-			}
-			return b;
 		}
 	}
 

@@ -26,8 +26,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_owner;
@@ -126,7 +124,6 @@ namespace UnityEngine
 
 		internal static bool ms_bLoading;
 		internal static readonly List<Object> ms_lstToDestroy = new List<Object>();
-		internal static readonly List<KeyValuePair<float, Object>> ms_lstTimedDestroy = new List<KeyValuePair<float, Object>>();
 		private static readonly HashSet<Component> ms_setAwoken = new HashSet<Component>();
 		private static readonly HashSet<Component> ms_setStarted = new HashSet<Component>();
 		private static readonly Dictionary<string, MethodInfo> ms_dicMethods = new Dictionary<string, MethodInfo>();
@@ -137,14 +134,13 @@ namespace UnityEngine
 		public static object ms_sceneRequest;
 		public static bool ms_bQuitRequested;
 
-		// Removes every object (those kept on load aside, unless _bAll), as a scene change does.
-		public static void UnloadScene(bool _bAll = false)
+		// Removes every object, as a scene change does.
+		public static void UnloadScene()
 		{
 			foreach (GameObject go in GameObject.ms_lstAll.ToArray())
-				if (go.transform.parent == null && (_bAll || !go.m_bKeepOnLoad))
+				if (go.transform.parent == null)
 					DestroyNow(go);
 			ms_lstToDestroy.Clear();
-			ms_lstTimedDestroy.Clear();
 			ms_setTriggerPairs.Clear();
 			ms_colHover = ms_colPressed = null;
 			ms_sceneRequest = null;
@@ -209,12 +205,6 @@ namespace UnityEngine
 				CallMessage(mb, "OnGUI");
 			GUI.EndFrame();
 			RunCoroutines(true);
-			for (int i = ms_lstTimedDestroy.Count - 1; i >= 0; i--)
-				if (ms_lstTimedDestroy[i].Key <= Time.time)
-				{
-					ms_lstToDestroy.Add(ms_lstTimedDestroy[i].Value);
-					ms_lstTimedDestroy.RemoveAt(i);
-				}
 			foreach (Object o in ms_lstToDestroy.ToArray())
 				DestroyNow(o);
 			ms_lstToDestroy.Clear();
@@ -365,11 +355,8 @@ namespace UnityEngine
 		// A GameObject's activation changed (and its parent is active): Awake/OnEnable or OnDisable down the hierarchy.
 		internal static void ActivationChanged(GameObject _go, bool _bActive)
 		{
-			if (!_go.m_bActiveSelf)
-			{
-				if (_bActive)
-					return;
-			}
+			if (_bActive && !_go.m_bActiveSelf)
+				return;
 			foreach (Component c in _go.m_lstComponents.ToArray())
 			{
 				Behaviour b = c as Behaviour;
@@ -499,7 +486,7 @@ namespace UnityEngine
 					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly && !bEngine)
 						continue;
 					bool bEngineField = t.Assembly == typeof(Object).Assembly;
-					if (!bEngineField && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+					if (!bEngineField && !f.IsPublic)
 						continue;
 					if (!bEngineField && !IsSerializable(f.FieldType))
 						continue;

@@ -21,8 +21,6 @@ namespace UnityEngine
 			set { m_strName = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID()
 		{
 			return m_iId;
@@ -74,56 +72,15 @@ namespace UnityEngine
 			return (T)Cloner.Clone(_original, null);
 		}
 
-		public static Object Instantiate(Object _original)
-		{
-			return Cloner.Clone(_original, null);
-		}
-
-		public static T Instantiate<T>(T _original, Transform _parent) where T : Object
-		{
-			return (T)Cloner.Clone(_original, _parent);
-		}
-
-		public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object
-		{
-			T clone = (T)Cloner.Clone(_original, null);
-			Transform t = clone is GameObject ? ((GameObject)(Object)clone).transform : ((Component)(Object)clone).transform;
-			t.position = _position;
-			t.rotation = _rotation;
-			return clone;
-		}
-
 		public static void Destroy(Object _o)
 		{
 			if (IsAlive(_o))
 				Engine.ms_lstToDestroy.Add(_o);
 		}
 
-		public static void Destroy(Object _o, float _fDelay)
-		{
-			if (_fDelay <= 0.0f)
-			{
-				Destroy(_o);
-				return;
-			}
-			Engine.ms_lstTimedDestroy.Add(new KeyValuePair<float, Object>(Time.time + _fDelay, _o));
-		}
-
 		public static void DestroyImmediate(Object _o)
 		{
 			Engine.DestroyNow(_o);
-		}
-
-		public static void DontDestroyOnLoad(Object _o)
-		{
-			GameObject go = _o as GameObject ?? (_o as Component)?.gameObject;
-			if (go != null)
-				go.transform.root.gameObject.m_bKeepOnLoad = true;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return FindObjectsOfType<T>().FirstOrDefault();
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -168,22 +125,9 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return m_goOwner.GetComponent<T>(); }
-		public Component GetComponent(Type _type) { return m_goOwner.GetComponent(_type); }
-		public Component GetComponent(string _strType) { return m_goOwner.GetComponent(_strType); }
 		public T[] GetComponents<T>() { return m_goOwner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool _bIncludeInactive = false) { return m_goOwner.GetComponentInChildren<T>(_bIncludeInactive); }
 		public T[] GetComponentsInChildren<T>(bool _bIncludeInactive = false) { return m_goOwner.GetComponentsInChildren<T>(_bIncludeInactive); }
-		public T GetComponentInParent<T>() { return m_goOwner.GetComponentInParent<T>(); }
-
-		public void SendMessage(string _strMethod, object _value = null, SendMessageOptions _options = SendMessageOptions.RequireReceiver)
-		{
-			m_goOwner.SendMessage(_strMethod, _value, _options);
-		}
-
-		public void SendMessage(string _strMethod, SendMessageOptions _options)
-		{
-			m_goOwner.SendMessage(_strMethod, null, _options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -231,29 +175,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine _co)
-		{
-			if (_co != null)
-				_co.m_bDone = true;
-		}
-
-		public void StopCoroutine(IEnumerator _routine)
-		{
-			foreach (Coroutine co in m_lstCoroutines)
-				if (co.m_stack.Count > 0 && co.m_stack.ToArray().Last() == _routine)
-					co.m_bDone = true;
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine co in m_lstCoroutines)
 				co.m_bDone = true;
 			m_lstCoroutines.Clear();
-		}
-
-		public static void print(object _msg)
-		{
-			Debug.Log(_msg);
 		}
 	}
 
@@ -264,13 +190,10 @@ namespace UnityEngine
 
 		internal readonly List<Component> m_lstComponents = new List<Component>();
 		internal bool m_bActiveSelf = true;
-		internal bool m_bKeepOnLoad;
 		private Transform m_transform;
 
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string _strName, params Type[] _types)
 		{
@@ -341,18 +264,8 @@ namespace UnityEngine
 		public Component AddComponent(Type _type)
 		{
 			foreach (RequireComponent req in _type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (t == null)
-						continue;
-					if (t == typeof(RectTransform))
-					{
-						if (!(m_transform is RectTransform))
-							ReplaceTransform(new RectTransform());
-					}
-					else if (GetComponent(t) == null)
-						AddComponent(t);
-				}
+				if (GetComponent(req.m_Type) == null)
+					AddComponent(req.m_Type);
 			if (_type == typeof(RectTransform))
 			{
 				if (!(m_transform is RectTransform))
@@ -421,17 +334,6 @@ namespace UnityEngine
 				CollectInChildren(child.gameObject, _bIncludeInactive, _lst);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null)
-					return c;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string _strMethod, object _value = null, SendMessageOptions _options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy)
@@ -454,30 +356,25 @@ namespace UnityEngine
 			string[] path = _strName.Trim('/').Split('/');
 			bool bRooted = _strName.StartsWith("/");
 			foreach (GameObject go in ms_lstAll)
-			{
-				if (go.m_bDestroyed || !go.activeInHierarchy || go.name != path[path.Length - 1])
-					continue;
-				Transform t = go.transform;
-				bool bMatch = true;
-				for (int i = path.Length - 2; i >= 0 && bMatch; i--)
-				{
-					t = t.parent;
-					bMatch = t != null && t.name == path[i];
-				}
-				if (bMatch && (!bRooted || t.parent == null))
+				if (!go.m_bDestroyed && go.activeInHierarchy && go.MatchesPath(path, bRooted))
 					return go;
-			}
 			return null;
+		}
+
+		// Whether its name, then its parents' names, are the path's parts from the last one
+		// (_bRooted: the first part is a root object).
+		internal bool MatchesPath(string[] _path, bool _bRooted = false)
+		{
+			Transform t = m_transform;
+			for (int i = _path.Length - 1; i >= 0; i--, t = t.parent)
+				if (t == null || t.name != _path[i])
+					return false;
+			return !_bRooted || t == null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string _strTag)
 		{
 			return ms_lstAll.Where(go => !go.m_bDestroyed && go.tag == _strTag && go.activeInHierarchy).ToArray();
-		}
-
-		public static GameObject FindWithTag(string _strTag)
-		{
-			return FindGameObjectsWithTag(_strTag).FirstOrDefault();
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType _type)

@@ -6,7 +6,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
@@ -25,24 +24,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type _type) { m_Type0 = _type; }
-		public RequireComponent(Type _type0, Type _type1) { m_Type0 = _type0; m_Type1 = _type1; }
+		public readonly Type m_Type;
+		public RequireComponent(Type _type) { m_Type = _type; }
 	}
-
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string _s) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class PropertyAttribute : Attribute { }
 	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string _s) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string _s) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float _f) { } }
-	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float _min, float _max) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int _a, int _b) { } }
 
 	public static class Time
 	{
@@ -84,13 +72,11 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta { get { return ms_vScroll; } }
 		public static int touchCount { get { return ms_arrTouches.Length; } }
 		public static bool anyKeyDown { get { return ms_setKeysDown.Count > 0 || ms_arrDown[0] || ms_arrDown[1] || ms_arrDown[2]; } }
-		public static bool anyKey { get { return anyKeyDown || ms_arrButtons[0] || ms_arrButtons[1] || ms_arrButtons[2]; } }
 
 		public static bool GetMouseButton(int _i) { return ms_arrButtons[_i]; }
 		public static bool GetMouseButtonDown(int _i) { return ms_arrDown[_i]; }
 		public static bool GetMouseButtonUp(int _i) { return ms_arrUp[_i]; }
 		public static bool GetKeyDown(KeyCode _key) { return ms_setKeysDown.Contains(_key); }
-		public static bool GetKey(KeyCode _key) { return ms_setKeysDown.Contains(_key); }
 		public static Touch GetTouch(int _i) { return ms_arrTouches[_i]; }
 
 		// "Mouse X"/"Mouse Y": the pointer's move since the last frame (0.1 a pixel, Unity's default

@@ -66,7 +66,7 @@ namespace UnityEngine
 			get { return m_parent == null ? m_vLocalScale : Vector3.Scale(m_parent.lossyScale, m_vLocalScale); }
 		}
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -74,17 +74,6 @@ namespace UnityEngine
 		{
 			get { return m_parent; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_parent != null)
-					t = t.m_parent;
-				return t;
-			}
 		}
 
 		public int childCount { get { return m_lstChildren.Count; } }
@@ -128,27 +117,12 @@ namespace UnityEngine
 			return _b == 0.0f ? _a : _a / _b;
 		}
 
-		public int GetSiblingIndex()
-		{
-			return m_parent == null ? 0 : m_parent.m_lstChildren.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int _iIndex)
 		{
 			if (m_parent == null)
 				return;
 			m_parent.m_lstChildren.Remove(this);
 			m_parent.m_lstChildren.Insert(System.Math.Clamp(_iIndex, 0, m_parent.m_lstChildren.Count), this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
 		}
 
 		// Direct children by name; "A/B" walks down.
@@ -171,23 +145,20 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string _strName)
-		{
-			return Find(_strName);
-		}
-
-		public bool IsChildOf(Transform _t)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-				if (t == _t)
-					return true;
-			return false;
-		}
-
 		public Vector3 TransformPoint(Vector3 _v)
 		{
 			Vector3 vLocal = m_vLocalPosition + m_qLocalRotation * Vector3.Scale(m_vLocalScale, _v);
 			return m_parent == null ? vLocal : m_parent.TransformPoint(vLocal);
+		}
+
+		// The world bounds of a local box: its 8 corners through the transform.
+		internal Bounds WorldBounds(Vector3 _vCenter, Vector3 _vExtents)
+		{
+			Bounds b = new Bounds(TransformPoint(_vCenter), Vector3.zero);
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(TransformPoint(_vCenter + new Vector3((i & 1) == 0 ? -_vExtents.x : _vExtents.x,
+					(i & 2) == 0 ? -_vExtents.y : _vExtents.y, (i & 4) == 0 ? -_vExtents.z : _vExtents.z)));
+			return b;
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 _v)
@@ -197,46 +168,28 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_vLocalScale.x), Div(v.y, m_vLocalScale.y), Div(v.z, m_vLocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 _v)
-		{
-			return rotation * _v;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 _v)
-		{
-			return Quaternion.Inverse(rotation) * _v;
-		}
-
-		public void Translate(Vector3 _v, Space _space = Space.Self)
-		{
-			position += _space == Space.Self ? TransformDirection(_v) : _v;
-		}
-
 		public void Translate(float _x, float _y, float _z, Space _space = Space.Self)
 		{
-			Translate(new Vector3(_x, _y, _z), _space);
-		}
-
-		public void Rotate(Vector3 _vEuler, Space _space = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(_vEuler);
-			if (_space == Space.Self)
-				m_qLocalRotation = m_qLocalRotation * q;
-			else
-				rotation = q * rotation;
+			Vector3 v = new Vector3(_x, _y, _z);
+			position += _space == Space.Self ? rotation * v : v;
 		}
 
 		public void Rotate(float _x, float _y, float _z, Space _space = Space.Self)
 		{
-			Rotate(new Vector3(_x, _y, _z), _space);
+			Rotate(Quaternion.Euler(new Vector3(_x, _y, _z)), _space);
 		}
 
 		public void Rotate(Vector3 _vAxis, float _fAngle, Space _space = Space.Self)
 		{
+			Rotate(Quaternion.AngleAxis(_fAngle, _vAxis), _space);
+		}
+
+		private void Rotate(Quaternion _q, Space _space)
+		{
 			if (_space == Space.Self)
-				m_qLocalRotation = m_qLocalRotation * Quaternion.AngleAxis(_fAngle, _vAxis);
+				m_qLocalRotation = m_qLocalRotation * _q;
 			else
-				rotation = Quaternion.AngleAxis(_fAngle, _vAxis) * rotation;
+				rotation = _q * rotation;
 		}
 
 		public void RotateAround(Vector3 _vPoint, Vector3 _vAxis, float _fAngle)
@@ -246,26 +199,11 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		public void LookAt(Transform _target)
-		{
-			LookAt(_target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform _target, Vector3 _vUp)
-		{
-			LookAt(_target.position, _vUp);
-		}
-
 		public void LookAt(Vector3 _vTarget)
-		{
-			LookAt(_vTarget, Vector3.up);
-		}
-
-		public void LookAt(Vector3 _vTarget, Vector3 _vUp)
 		{
 			Vector3 vDir = _vTarget - position;
 			if (vDir.sqrMagnitude > 0.0f)
-				rotation = Quaternion.LookRotation(vDir, _vUp);
+				rotation = Quaternion.LookRotation(vDir, Vector3.up);
 		}
 	}
 

@@ -57,19 +57,7 @@ namespace UnityEngine
                     v3fCenter = mf.sharedMesh.bounds.center;
                     v3fExtents = mf.sharedMesh.bounds.extents;
                 }
-                Vector3 v3fMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-                Vector3 v3fMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 v3fCorner = new Vector3(
-                        v3fCenter.x + ((i & 1) == 0 ? -v3fExtents.x : v3fExtents.x),
-                        v3fCenter.y + ((i & 2) == 0 ? -v3fExtents.y : v3fExtents.y),
-                        v3fCenter.z + ((i & 4) == 0 ? -v3fExtents.z : v3fExtents.z));
-                    Vector3 p = transform.TransformPoint(v3fCorner);
-                    v3fMin = new Vector3(Math.Min(v3fMin.x, p.x), Math.Min(v3fMin.y, p.y), Math.Min(v3fMin.z, p.z));
-                    v3fMax = new Vector3(Math.Max(v3fMax.x, p.x), Math.Max(v3fMax.y, p.y), Math.Max(v3fMax.z, p.z));
-                }
-                return new Bounds((v3fMin + v3fMax) * 0.5f, v3fMax - v3fMin);
+                return transform.WorldBounds(v3fCenter, v3fExtents);
             }
         }
     }
