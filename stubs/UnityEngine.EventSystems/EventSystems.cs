@@ -104,14 +104,20 @@ namespace UnityEngine.EventSystems
 		{
 			if (_go == null || !_go.activeInHierarchy)
 				return false;
-			for (Transform t = _go.transform; t != null; t = t.parent)
+			return Bubble<IPointerClickHandler>(_go, (h, data) => h.OnPointerClick(data));
+		}
+
+		// The first object from _go up its parents that has handlers of T: each of them gets the event.
+		private static bool Bubble<T>(GameObject _go, Action<T, PointerEventData> _send) where T : class
+		{
+			for (Transform t = _go != null ? _go.transform : null; t != null; t = t.parent)
 			{
-				List<IPointerClickHandler> lst = Handlers<IPointerClickHandler>(t.gameObject);
+				List<T> lst = Handlers<T>(t.gameObject);
 				if (lst.Count == 0)
 					continue;
 				PointerEventData data = NewData();
-				foreach (IPointerClickHandler h in lst)
-					Execute(() => h.OnPointerClick(data));
+				foreach (T h in lst)
+					Execute(() => _send(h, data));
 				return true;
 			}
 			return false;
@@ -145,15 +151,7 @@ namespace UnityEngine.EventSystems
 		// The wheel turns over _go: the first object from _go up its parents that handles it gets OnScroll.
 		public static void SimulateScroll(GameObject _go)
 		{
-			for (Transform t = _go != null ? _go.transform : null; t != null; t = t.parent)
-			{
-				List<IScrollHandler> lst = Handlers<IScrollHandler>(t.gameObject);
-				PointerEventData data = NewData();
-				foreach (IScrollHandler h in lst)
-					Execute(() => h.OnScroll(data));
-				if (lst.Count > 0)
-					return;
-			}
+			Bubble<IScrollHandler>(_go, (h, data) => h.OnScroll(data));
 		}
 
 		// The pointer leaves _go (and so its entered parents): OnPointerExit, pointerOverObject cleared.
