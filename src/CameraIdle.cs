@@ -169,6 +169,18 @@ public class CameraIdle : MonoBehaviour
 
         switch (m_eCurMove)
         {
+            case IDLE_MOVEMENT.IDLE_ZOOM_1:
+                CameraMovements.m_singleton.setZoom(ZOOM_VALUE.ZOOM1);
+                break;
+
+            case IDLE_MOVEMENT.IDLE_ZOOM_2:
+                CameraMovements.m_singleton.setZoom(ZOOM_VALUE.ZOOM2);
+                break;
+
+            case IDLE_MOVEMENT.IDLE_ZOOM_3:
+                CameraMovements.m_singleton.setZoom(ZOOM_VALUE.ZOOM3);
+                break;
+
             case IDLE_MOVEMENT.IDLE_MOVE_LEFT:
                     CameraMovements.m_singleton.setMovement(Random.Range(m_v2fHorizontalSpeed.x, m_v2fHorizontalSpeed.y), 0.0f);
                 break;

@@ -267,7 +267,7 @@ public class CameraMovements : MonoBehaviour {
                 }
                 else
                 {
-                    GUIManager.ms_gumInstance.HideZoomButtons(true);
+                    GUIManager.ms_gumInstance.HideZoomButtons(GUIManager.m_bHorizontalRes);
                     m_bLastZoomWas1 = false;
                 }
             }

@@ -820,7 +820,7 @@ public class GUIManager : MonoBehaviour
 			if (m_bHorizontalRes) {
 				GUIAnimator.Shift(m_goGridZoomButtonHor.GetComponent<RectTransform>(), 1f, 0f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
 			} else {
-				GUIAnimator.Shift(m_goGridZoomButtonHor.GetComponent<RectTransform>(), 0f, 1f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
+				GUIAnimator.Shift(m_goGridZoomButtonVer.GetComponent<RectTransform>(), 0f, 1f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
 			}
 			m_stateMenuZooms.m_bOpened = true;
 		}
@@ -832,7 +832,7 @@ public class GUIManager : MonoBehaviour
 			if (_bHorizontal) {
 				GUIAnimator.Shift(m_goGridZoomButtonHor.GetComponent<RectTransform>(), -1f, 0f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
 			} else {
-				GUIAnimator.Shift(m_goGridZoomButtonHor.GetComponent<RectTransform>(), 0f, -1f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
+				GUIAnimator.Shift(m_goGridZoomButtonVer.GetComponent<RectTransform>(), 0f, -1f, _fWaitDuration, _fAnimDuration, AnimationEasing.easeQuadOut, null, null);
 			}
 			m_stateMenuZooms.m_bOpened = false;
 		}

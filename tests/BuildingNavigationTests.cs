@@ -177,6 +177,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void InPortraitTheZoomButtonsHideAndComeBackAndTheLandscapeGridStays()
+		{
+			HostRun run = Building();
+			run.Run("frames 25", "screen 768 1024", "wait 1");
+			Near(new Vector3(512f, 0f, 0f), T("GridZoomButtonVer").position);
+			run.Run("ui ZoomButton(Clone)#1", "wait 4");
+			Assert.True(T("GridZoomButtonVer").position.y < -100f);
+			run.Run("call GUIManager GUIManager.goToScene Menu", "wait 4");
+			Near(new Vector3(512f, 0f, 0f), T("GridZoomButtonVer").position);
+			run.Run("screen 1024 768", "wait 1");
+			Near(new Vector3(0f, 384f, 0f), T("GridZoomButtonHor").position);
+		}
+
+		[Fact]
 		public void DragOrbitsAroundThePivotWithDampingWithinClampsCompassFollows()
 		{
 			HostRun run = Building();
@@ -211,11 +225,20 @@ namespace Tests
 			Vector3 vStart = T("BuildingCamera").position;
 			run.Run("wait 19");
 			Near(vStart, T("BuildingCamera").position);
-			// Its first actions are drawn at random (an idle zoom may not move): it moves within a few switches.
-			for (int i = 0; i < 30 && (T("BuildingCamera").position - vStart).magnitude <= 5f; i++)
+			// Its actions are drawn at random: moves, and zooms, which fly as for a zoom button and hide the zoom buttons
+			for (int i = 0; i < 150 && CameraMovements.m_eCurZoom == ZOOM_VALUE.ZOOM1; i++)
 				run.Run("wait 1");
-			Assert.True((T("BuildingCamera").position - vStart).magnitude > 5f);
-			run.Run("mouse 10 10", "wait 2");
+			Assert.NotEqual(ZOOM_VALUE.ZOOM1, CameraMovements.m_eCurZoom);
+			run.Run("wait 3.5");
+			Vector3 vZoom = T("BuildingCamera").position;
+			Near(CameraMovements.m_eCurZoom == ZOOM_VALUE.ZOOM2 ? new Vector3(0f, 40f, -70f) : new Vector3(0f, 15f, -35f), new Vector3(0f, vZoom.y, -new Vector2(vZoom.x, vZoom.z).magnitude), 0.5f);
+			Assert.Equal(-160f, T("GridZoomButtonHor").position.x, 1);
+			Assert.False(Active("POI_Park"));
+			// The next switches move it on; input stops them (a zoom flight under way ends first)
+			for (int i = 0; i < 30 && (T("BuildingCamera").position - vZoom).magnitude <= 5f; i++)
+				run.Run("wait 1");
+			Assert.True((T("BuildingCamera").position - vZoom).magnitude > 5f);
+			run.Run("mouse 10 10", "wait 5");
 			Vector3 vStopped = T("BuildingCamera").position;
 			run.Run("wait 2");
 			Near(vStopped, T("BuildingCamera").position, 0.01f);

@@ -22,10 +22,18 @@ namespace Tests
 			return _trFollowers.childCount > 0 ? _trFollowers.GetChild(0).GetComponentInChildren<Follower>() : null;
 		}
 
+		// The camera's idle (after 20 s without input) may fly to another zoom, which hides the traffic and the
+		// surroundings: off for the long runs, once it has started
+		private static void NoIdle()
+		{
+			HostRun.Find("CameraIdle").GetComponent<CameraIdle>().enabled = false;
+		}
+
 		[Fact]
 		public void TraficPopsDrivesForksLoopsShuttlesAndLeavesAPathThatDoesNeither()
 		{
 			HostRun run = new HostRun(SCENE);
+			NoIdle();
 			Transform trAvenue = Followers("PathTF_Avenue"), trLoop = Followers("PathTF_Loop"), trShuttle = Followers("PathTF_Shuttle");
 			run.Run("wait 8");
 			// A model of the avenue's tags, in its container with its lead, drives east along the avenue (z = -30)
@@ -113,6 +121,7 @@ namespace Tests
 			// Made sure rather than likely (0.6 in the scene): the first bird of each anchor starts landed on it
 			goRoof.GetComponent<ASAnchor>().m_fChancesToStayAtStart = goLamp.GetComponent<ASAnchor>().m_fChancesToStayAtStart = 1f;
 			run.Run("frames 3");
+			NoIdle();
 			Transform trBirds = HostRun.Find("Birds").transform;
 			Assert.Equal(4, trBirds.childCount);
 			Assert.False(HostRun.Find("Bird_Pigeon").activeSelf);
@@ -175,6 +184,7 @@ namespace Tests
 		public void EffectsBlinkRecolourApplyStartFlagsAnimateOnTriggerFadeAndQuit()
 		{
 			HostRun run = new HostRun(SCENE);
+			NoIdle();
 			Assert.False(HostRun.Find("DayToNightTransitionBackground").activeSelf);
 			GameObject goWatch = HostRun.Find("Watchbox_Zoom1");
 			Assert.False(goWatch.GetComponent<Renderer>().enabled);
