@@ -590,10 +590,10 @@ namespace Example
 			Pivot(Ui("GridMenuAppartVer", goCadre, W, 160f, 0f, -40f), 0.5f, 1f).AddComponent<GridLayoutGroup>().cellSize = new Vector2(W / 3f, 32f);
 
 			// Media menus: POI (left / top) and apartment view (left / top), hidden by GUIManager at start
-			MediaMenu("POIMenuHor", goCanvas, 340f, H, true, true);
-			MediaMenu("POIMenuVer", goCanvas, W, 300f, false, true);
-			GameObject goApptHor = MediaMenu("ApptViewMenuHor", goCanvas, 300f, H, true, false);
-			GameObject goApptVer = MediaMenu("ApptViewMenuVer", goCanvas, W, 260f, false, false);
+			MediaMenu(_gum, "POIMenuHor", goCanvas, 340f, H, true, true);
+			MediaMenu(_gum, "POIMenuVer", goCanvas, W, 300f, false, true);
+			GameObject goApptHor = MediaMenu(_gum, "ApptViewMenuHor", goCanvas, 300f, H, true, false);
+			GameObject goApptVer = MediaMenu(_gum, "ApptViewMenuVer", goCanvas, W, 260f, false, false);
 			ToggleArrows("ToggleApptMenuHor", goApptHor, 320f, 0f);
 			ToggleArrows("ToggleApptMenuVer", goApptVer, 0f, -280f);
 
@@ -634,10 +634,16 @@ namespace Example
 
 		// A POI or apartment media menu: background, title (POI), scroll container (ScrollRect) with its panel holding
 		// the image and text models, and its scrollbar. Hor: a left column; Ver: a top band.
-		private static GameObject MediaMenu(string _strName, GameObject _goCanvas, float _fW, float _fH, bool _bHor, bool _bPoi)
+		private static GameObject MediaMenu(GUIManager _gum, string _strName, GameObject _goCanvas, float _fW, float _fH, bool _bHor, bool _bPoi)
 		{
 			GameObject goMenu = Img(_strName, _goCanvas, _fW, _fH, _bHor ? -W / 2f : 0f, _bHor ? 0f : H / 2f, C(0.1f, 0.1f, 0.12f, 0.85f));
 			Pivot(goMenu, _bHor ? 0f : 0.5f, _bHor ? 0.5f : 1f);
+			// The swipe that closes or opens the menu
+			EventTrigger et = goMenu.AddComponent<EventTrigger>();
+			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+			et.triggers[0].callback.AddListener(_gum.PointerDownCloseMenuWithFinger);
+			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+			et.triggers[1].callback.AddListener(_gum.PointerUpCloseMenuWithFinger);
 			if (_bPoi)
 				Txt("TitrePOI", goMenu, _fW - 20f, 40f, _bHor ? _fW / 2f : 0f, _bHor ? _fH / 2f - 30f : -30f, "");
 			GameObject goContainer = Ui(_bPoi ? "POIScrollContainer" : "AppartScrollContainer", goMenu, _fW, _fH - 60f, _bHor ? _fW / 2f : 0f, _bHor ? -30f : -_fH / 2f - 30f);

@@ -38,11 +38,18 @@ namespace Example
 			throw new DirectoryNotFoundException("src/StreamingAssets not found");
 		}
 
-		// Loads a scene by index or name: every object of the current one is destroyed, static state kept.
-		public void Load(string _strScene)
+		// A scene's name in the build settings, by index or name; null when it is not there.
+		public static string BuildSceneName(string _strScene)
 		{
 			int iIndex;
 			string strName = int.TryParse(_strScene, out iIndex) && iIndex >= 0 && iIndex < SceneNames.Length ? SceneNames[iIndex] : _strScene;
+			return Array.IndexOf(SceneNames, strName) >= 0 ? strName : null;
+		}
+
+		// Loads a scene by index or name: every object of the current one is destroyed, static state kept.
+		public void Load(string _strScene)
+		{
+			string strName = BuildSceneName(_strScene) ?? throw new ArgumentException("unknown scene " + _strScene);
 			Engine.UnloadScene();
 			Engine.BeginSceneLoad();
 			switch (strName)
@@ -52,9 +59,6 @@ namespace Example
 				case "DrataNor_Diva_night": BuildingScene.Build(false); break;
 				case "Gallery": GalleryScene.Build(); break;
 				case "Maps": MapsScene.Build(); break;
-				default:
-					Engine.EndSceneLoad();
-					throw new ArgumentException("unknown scene " + _strScene);
 			}
 			SceneName = strName;
 			m_out.WriteLine("scene: " + strName);
@@ -76,9 +80,13 @@ namespace Example
 			}
 			else if (Engine.ms_sceneRequest != null)
 			{
-				object req = Engine.ms_sceneRequest;
+				string strRequest = Engine.ms_sceneRequest.ToString();
 				Engine.ms_sceneRequest = null;
-				Load(req.ToString());
+				// As Unity: a scene that is not in the build settings is logged and the current one stays.
+				if (BuildSceneName(strRequest) != null)
+					Load(strRequest);
+				else
+					Debug.LogError("Scene '" + strRequest + "' couldn't be loaded because it has not been added to the build settings.");
 			}
 		}
 
@@ -111,6 +119,8 @@ namespace Example
 			Collider col = _go.GetComponent<Collider>();
 			Renderer rend = _go.GetComponent<Renderer>();
 			Vector3 vCenter = col != null ? col.bounds.center : rend != null ? rend.bounds.center : _go.transform.position;
+			if (Camera.main == null)
+				throw new ArgumentException("no main camera to click " + _go.name + " through");
 			return Camera.main.WorldToScreenPoint(vCenter);
 		}
 
@@ -153,9 +163,11 @@ namespace Example
 			}
 		}
 
+		// The pointer moves, one frame, then the button goes down (as a real mouse: no jump while pressed).
 		public void Click(Vector2 _vPos)
 		{
 			Input.SetMousePosition(_vPos);
+			Frame();
 			Input.SetMouseButton(0, true);
 			Frame();
 			Input.SetMouseButton(0, false);
@@ -165,6 +177,7 @@ namespace Example
 		public void Drag(Vector2 _vFrom, Vector2 _vTo, float _fSeconds)
 		{
 			Input.SetMousePosition(_vFrom);
+			Frame();
 			Input.SetMouseButton(0, true);
 			Frame();
 			int iSteps = Math.Max(1, (int)Math.Round(_fSeconds / Engine.FRAME_STEP));

@@ -244,13 +244,12 @@ namespace Tests
 			run.Run("ui ToggleApptMenuHor", "wait 1");
 			Assert.Equal(fMin, Pos("ApptViewMenuHor").x, 1);
 			Assert.True(Active("ToggleApptMenuHor/IconRight"));
-			// A swipe to the right opens it, one to the left closes it
-			run.Run("mouse 100 400", "call GUIManager GUIManager.PointerDownCloseMenuWithFinger", "drag 100 400 300 400 0.3",
-				"call GUIManager GUIManager.PointerUpCloseMenuWithFinger", "wait 1");
+			// A swipe on it to the right opens it, one to the left closes it
+			run.Run("hover ApptViewMenuHor", "drag 100 400 300 400 0.3", "wait 1");
 			Assert.Equal(fMin + 282f, Pos("ApptViewMenuHor").x, 1);
-			run.Run("mouse 300 400", "call GUIManager GUIManager.PointerDownCloseMenuWithFinger", "drag 300 400 100 400 0.3",
-				"call GUIManager GUIManager.PointerUpCloseMenuWithFinger", "wait 1");
+			run.Run("drag 300 400 100 400 0.3", "wait 1");
 			Assert.Equal(fMin, Pos("ApptViewMenuHor").x, 1);
+			run.Run("unhover ApptViewMenuHor");
 			// Portrait: the column goes, the band comes, the buttons change containers; landscape: back
 			run.Run("screen 768 1024", "wait 1");
 			Assert.Equal(fMin - 36f, Pos("ApptViewMenuHor").x, 1);

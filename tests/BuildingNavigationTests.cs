@@ -295,6 +295,10 @@ namespace Tests
 			Assert.True(Active("VegetationZones") && HostRun.Find("Vegetation_Park").GetComponent<MeshRenderer>().enabled);
 			run.Run("ui POIButton");
 			Assert.False(Active("VegetationZones") || HostRun.Find("Vegetation_Park").GetComponent<MeshRenderer>().enabled);
+
+			// A swipe to the left on the menu closes it
+			run.Run("hover POIMenuHor", "drag 300 400 100 400 0.3", "wait 1");
+			Assert.True(T("POIMenuHor").position.x < -300f);
 		}
 
 		[Fact]

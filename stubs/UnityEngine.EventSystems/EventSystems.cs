@@ -29,6 +29,16 @@ namespace UnityEngine.EventSystems
 		void OnPointerExit(PointerEventData eventData);
 	}
 
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
 	public interface IScrollHandler : IEventSystemHandler
 	{
 		void OnScroll(PointerEventData eventData);
@@ -69,6 +79,9 @@ namespace UnityEngine.EventSystems
 		// The objects that got OnPointerEnter and no exit yet (the hovered object and its parents).
 		private static readonly List<GameObject> ms_lstEntered = new List<GameObject>();
 
+		// The UI object the left button went down on (it gets the button's up).
+		private static GameObject ms_goPressed;
+
 		public static EventSystem current
 		{
 			get
@@ -87,6 +100,22 @@ namespace UnityEngine.EventSystems
 		private void OnDisable()
 		{
 			ms_lstSystems.Remove(this);
+		}
+
+		// As Unity's input module each frame: the left button going down sends OnPointerDown to the UI
+		// object the pointer is on (and up its parents to a handler), going up sends OnPointerUp there.
+		private void Update()
+		{
+			if (Input.GetMouseButtonDown(0) && IsPointerOverGameObject())
+			{
+				ms_goPressed = pointerOverObject;
+				Bubble<IPointerDownHandler>(ms_goPressed, (h, data) => h.OnPointerDown(data));
+			}
+			if (Input.GetMouseButtonUp(0) && ms_goPressed != null)
+			{
+				Bubble<IPointerUpHandler>(ms_goPressed, (h, data) => h.OnPointerUp(data));
+				ms_goPressed = null;
+			}
 		}
 
 		// True while the pointer is on a UI object.
@@ -211,10 +240,10 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, Scroll = 7 }
+	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, Scroll = 7 }
 
-	// The scene's event trigger: calls its entries' listeners on pointer enter / exit / scroll.
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IScrollHandler
+	// The scene's event trigger: calls its entries' listeners on pointer enter / exit / down / up / scroll.
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IScrollHandler
 	{
 		public class Entry
 		{
@@ -233,6 +262,8 @@ namespace UnityEngine.EventSystems
 
 		public void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter); }
 		public void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit); }
+		public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown); }
+		public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp); }
 		public void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll); }
 	}
 }
