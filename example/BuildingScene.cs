@@ -5,6 +5,7 @@
 // Units: metres; a 4-floor building (20 x 12 x 14) stands at the origin. UI: a 1024 x 768 screen-space canvas.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
@@ -541,11 +542,8 @@ namespace Example
 
 			// Behind the menus: the apartment's background picture and the panel that takes the model's drags
 			Raw("ImageAppartFullscreenBackgroundImage", goCanvas, W, H);
-			EventTrigger et = Img("MoveAppartPanel", goCanvas, W, H, 0f, 0f, C(1f, 1f, 1f, 0f)).AddComponent<EventTrigger>();
-			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerEnter });
-			et.triggers[0].callback.AddListener(_gum.AllowAppartModelMove);
-			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerExit });
-			et.triggers[1].callback.AddListener(_gum.ForbidAppartModelMove);
+			Trigger(Img("MoveAppartPanel", goCanvas, W, H, 0f, 0f, C(1f, 1f, 1f, 0f)),
+				(EventTriggerType.PointerEnter, _gum.AllowAppartModelMove), (EventTriggerType.PointerExit, _gum.ForbidAppartModelMove));
 
 			// Zoom buttons: the grids, the button model (cloned per zoom of the data), day/night buttons
 			GameObject goGridHor = Pivot(Ui("GridZoomButtonHor", goCanvas, 160f, 360f, -W / 2f, 0f), 0f, 0.5f);
@@ -617,9 +615,7 @@ namespace Example
 			// Full-screen picture: backdrop (a click on it closes a video), scroll panel (Image + ScrollRect, the wheel zooms)
 			Img("ImageAppartFullscreenBackground", goCanvas, W, H, 0f, 0f, C(0f, 0f, 0f, 0.7f)).AddComponent<Button>().onClick.AddListener(_gum.ClickImageAppartFullscreen);
 			GameObject goFsPanel = Img("ImageAppartFullscreenScrollPanel", goCanvas, W, H, 0f, 0f, C(0f, 0f, 0f, 0.85f));
-			EventTrigger etFs = goFsPanel.AddComponent<EventTrigger>();
-			etFs.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.Scroll });
-			etFs.triggers[0].callback.AddListener(_gum.OnScrollImageAppartFullscreen);
+			Trigger(goFsPanel, (EventTriggerType.Scroll, _gum.OnScrollImageAppartFullscreen));
 			GameObject goFsImage = Raw("ImageAppartFullscreen", goFsPanel, W, H);
 			goFsImage.AddComponent<ImageAppartFullscreenScript>();
 			goFsPanel.AddComponent<ScrollRect>().content = (RectTransform)goFsImage.transform;
@@ -632,6 +628,18 @@ namespace Example
 			return canvas;
 		}
 
+		// An EventTrigger on _go with one entry an event type, each calling its handler (as the scene's persistent listeners)
+		private static void Trigger(GameObject _go, params (EventTriggerType, UnityAction)[] _arrEntries)
+		{
+			EventTrigger et = _go.AddComponent<EventTrigger>();
+			foreach ((EventTriggerType eType, UnityAction act) in _arrEntries)
+			{
+				EventTrigger.Entry entry = new EventTrigger.Entry { eventID = eType };
+				entry.callback.AddListener(act);
+				et.triggers.Add(entry);
+			}
+		}
+
 		// A POI or apartment media menu: background, title (POI), scroll container (ScrollRect) with its panel holding
 		// the image and text models, and its scrollbar. Hor: a left column; Ver: a top band.
 		private static GameObject MediaMenu(GUIManager _gum, string _strName, GameObject _goCanvas, float _fW, float _fH, bool _bHor, bool _bPoi)
@@ -639,11 +647,7 @@ namespace Example
 			GameObject goMenu = Img(_strName, _goCanvas, _fW, _fH, _bHor ? -W / 2f : 0f, _bHor ? 0f : H / 2f, C(0.1f, 0.1f, 0.12f, 0.85f));
 			Pivot(goMenu, _bHor ? 0f : 0.5f, _bHor ? 0.5f : 1f);
 			// The swipe that closes or opens the menu
-			EventTrigger et = goMenu.AddComponent<EventTrigger>();
-			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
-			et.triggers[0].callback.AddListener(_gum.PointerDownCloseMenuWithFinger);
-			et.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
-			et.triggers[1].callback.AddListener(_gum.PointerUpCloseMenuWithFinger);
+			Trigger(goMenu, (EventTriggerType.PointerDown, _gum.PointerDownCloseMenuWithFinger), (EventTriggerType.PointerUp, _gum.PointerUpCloseMenuWithFinger));
 			if (_bPoi)
 				Txt("TitrePOI", goMenu, _fW - 20f, 40f, _bHor ? _fW / 2f : 0f, _bHor ? _fH / 2f - 30f : -30f, "");
 			GameObject goContainer = Ui(_bPoi ? "POIScrollContainer" : "AppartScrollContainer", goMenu, _fW, _fH - 60f, _bHor ? _fW / 2f : 0f, _bHor ? -30f : -_fH / 2f - 30f);
