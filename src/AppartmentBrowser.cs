@@ -171,8 +171,8 @@ public class AppartmentBrowser : MonoBehaviour {
         if (GUIManager.ms_gumInstance.CanAppartModelMove() && bIsDragging) {
             m_v2fMouseDelta.y = -m_v2fMouseDelta.y;
 
-            ms_fWtdHorizontalSpeed = Mathf.Min(m_v2fMouseDelta.x * ms_fHSpeed, ms_fHSpeed);
-            ms_fWtdVerticalSpeed = Mathf.Min(m_v2fMouseDelta.y * ms_fVSpeed, ms_fVSpeed);
+            ms_fWtdHorizontalSpeed = Mathf.Clamp(m_v2fMouseDelta.x * ms_fHSpeed, -ms_fHSpeed, ms_fHSpeed);
+            ms_fWtdVerticalSpeed = Mathf.Clamp(m_v2fMouseDelta.y * ms_fVSpeed, -ms_fVSpeed, ms_fVSpeed);
         }
 
         return bIsDragging;
@@ -316,7 +316,7 @@ public class AppartmentBrowser : MonoBehaviour {
         if (ms_iChangingParts == 0) {
             bool bMovingDown = (_iPartIndex > ms_iCurPartIndex);
 
-            if ((_iPartIndex >= 0 && _iPartIndex < ms_iMaxPartsIndex) && (Mathf.Abs(_iPartIndex - ms_iCurPartIndex) <= 1)) {
+            if ((_iPartIndex >= 0 && _iPartIndex < ms_iMaxPartsIndex) && (Mathf.Abs(_iPartIndex - ms_iCurPartIndex) == 1)) {
                 if (bMovingDown) {
                     moveAppartmentPartsDown(_iPartIndex);
                 } else {
@@ -362,6 +362,8 @@ public class AppartmentBrowser : MonoBehaviour {
                                                       "time", ms_fTime,
                                                       "oncompletetarget", m_singleton.gameObject,
                                                       "oncomplete", "onChangingPartComplete"));
+
+        m_partCurrent = m_lstAppartmentParts[_iPartIndex];
     }
 
     public void onChangingPartComplete() {

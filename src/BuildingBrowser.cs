@@ -64,7 +64,7 @@ public class BuildingBrowser : CameraMovements {
         if (m_iChangingParts == 0) {
             bool bMovingDown = (_iPartIndex > m_iCurPartIndex);
 
-            if ((_iPartIndex >= 0 && _iPartIndex < m_iMaxPartsIndex) && (Mathf.Abs(_iPartIndex - m_iCurPartIndex) <= 1)) {
+            if ((_iPartIndex >= 0 && _iPartIndex < m_iMaxPartsIndex) && (Mathf.Abs(_iPartIndex - m_iCurPartIndex) == 1)) {
                 if (bMovingDown) {
                     movePartsDown(_iPartIndex, _bImmediate);
                 } else {

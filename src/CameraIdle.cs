@@ -128,6 +128,7 @@ public class CameraIdle : MonoBehaviour
         {
             m_bIsIdle = false;
             m_fIdleTimer = 0.0f;
+            m_eCurMove = IDLE_MOVEMENT.IDLE_NONE;
         }
 
         m_v3fCurMousePos = Input.mousePosition;

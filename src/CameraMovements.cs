@@ -252,7 +252,7 @@ public class CameraMovements : MonoBehaviour {
             }
             else
             {
-                poiButt.SetActive(true);
+                poiButt.SetActive(_eNewZoom == ZOOM_VALUE.ZOOM1);
             }
 
             if (m_iIndexCurZoom != -1)
@@ -392,8 +392,8 @@ public class CameraMovements : MonoBehaviour {
             if (GUIManager.ms_gumInstance.CanAppartModelMove() == true && bCheckInput  == true)
             {
                 m_v2fMouseDelta.y = -m_v2fMouseDelta.y;
-                m_fWtdHorizontalSpeed = Mathf.Min(m_v2fMouseDelta.x * m_aZooms[m_iIndexCurZoom].m_fHorizontalSpeed, m_aZooms[m_iIndexCurZoom].m_fHorizontalSpeed);
-                m_fWtdVerticalSpeed = Mathf.Min(m_v2fMouseDelta.y * m_aZooms[m_iIndexCurZoom].m_fVerticalSpeed, m_aZooms[m_iIndexCurZoom].m_fVerticalSpeed);
+                m_fWtdHorizontalSpeed = Mathf.Clamp(m_v2fMouseDelta.x * m_aZooms[m_iIndexCurZoom].m_fHorizontalSpeed, -m_aZooms[m_iIndexCurZoom].m_fHorizontalSpeed, m_aZooms[m_iIndexCurZoom].m_fHorizontalSpeed);
+                m_fWtdVerticalSpeed = Mathf.Clamp(m_v2fMouseDelta.y * m_aZooms[m_iIndexCurZoom].m_fVerticalSpeed, -m_aZooms[m_iIndexCurZoom].m_fVerticalSpeed, m_aZooms[m_iIndexCurZoom].m_fVerticalSpeed);
             }
         }
         else
@@ -575,6 +575,7 @@ public class CameraMovements : MonoBehaviour {
             m_v3fProjectedCam.y = m_v3fProjectionToGo.y = m_v3fSavedCamPos.y <= m_fBuildingHeight ? m_v3fSavedCamPos.y : m_fBuildingHeight;
 
             m_fLeanValue = m_fSavedLeanValue;
+            m_fCurVerticalRotation = m_fSavecCurVerticalRotation;
             m_bIsSaved = false;
         }
     }

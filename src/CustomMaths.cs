@@ -88,7 +88,7 @@ public class CustomMaths
         Vector3 v3fAP = _v3fPoint - _v3fSegmentA;
         Vector3 v3fAB = _v3fSegmentB - _v3fSegmentA;
 
-        _v3fSegmentA.y = _v3fSegmentB.y = v3fAP.y = 0;
+        _v3fSegmentA.y = _v3fSegmentB.y = v3fAP.y = v3fAB.y = 0;
 
         return Vector3.Dot(v3fAP, v3fAB) / v3fAB.sqrMagnitude;
     }

@@ -47,7 +47,7 @@ public class CustomTools
     {
         if (!_bImmediate)
         {
-            iTween.MoveTo(m_goITweenLookAt, iTween.Hash("position", _v3fToLook, "easeType", "easeInOutSine", "speed", _fSpeed));
+            iTween.MoveTo(getITweenLookAt(), iTween.Hash("position", _v3fToLook, "easeType", "easeInOutSine", "speed", _fSpeed));
         }
         else
         {

@@ -245,6 +245,7 @@ public class GUIAnimator : MonoBehaviour {
 		// entry into slot k, and Count is re-read each time round.
 		while (k < m_lstScalables.Count) {
 			if (m_lstScalables[k].fElapsedDuration >= m_lstScalables[k].fTotalDuration) {
+				TimedAnimation _taFinished = m_lstScalables[k];
 				// Snapping to the exact target covers overshoot and curves that never reach 1,
 				// such as the default case of CalculateAnimPos, which always returns 0.
 				m_lstScalables[k].rctTransform.transform.localScale = new Vector3(m_lstScalables[k].fEndX, m_lstScalables[k].fEndY, 0);
@@ -254,7 +255,7 @@ public class GUIAnimator : MonoBehaviour {
 				if (m_lstScalables[k].actCallback != null)
 					m_lstScalables[k].actCallback(m_lstScalables[k].aobjCallbackParams);
 
-				m_lstScalables.Remove(m_lstScalables[k]);
+				m_lstScalables.Remove(_taFinished);
 			} else {
 				k++;
 			}
@@ -264,6 +265,7 @@ public class GUIAnimator : MonoBehaviour {
 		k = 0;
 		while (k < m_lstMovables.Count) {
 			if (m_lstMovables[k].fElapsedDuration >= m_lstMovables[k].fTotalDuration) {
+				TimedAnimation _taFinished = m_lstMovables[k];
 				// Mirrors the progress pass: world moves snap position and others localPosition,
 				// each leaving z at 0.
 				if (m_lstMovables[k].bAbsoluteWorldPos) {
@@ -276,7 +278,7 @@ public class GUIAnimator : MonoBehaviour {
 				if (m_lstMovables[k].actCallback != null)
 					m_lstMovables[k].actCallback(m_lstMovables[k].aobjCallbackParams);
 				
-				m_lstMovables.Remove(m_lstMovables[k]);
+				m_lstMovables.Remove(_taFinished);
 			} else {
 				k++;
 			}
@@ -286,6 +288,7 @@ public class GUIAnimator : MonoBehaviour {
 		k = 0;
 		while (k < m_lstRotatables.Count) {
 			if (m_lstRotatables[k].fElapsedDuration >= m_lstRotatables[k].fTotalDuration) {
+				TimedRotationAnimation _taFinished = m_lstRotatables[k];
 				// The final angle comes straight from fEndAngle; for relative rotations that
 				// already includes the start angle added when the entry began.
 				m_lstRotatables[k].rctTransform.transform.localRotation = Quaternion.Euler(0, 0, m_lstRotatables[k].fEndAngle);
@@ -293,7 +296,7 @@ public class GUIAnimator : MonoBehaviour {
 				if (m_lstRotatables[k].actCallback != null)
 					m_lstRotatables[k].actCallback(m_lstRotatables[k].aobjCallbackParams);
 
-				m_lstRotatables.Remove(m_lstRotatables[k]);
+				m_lstRotatables.Remove(_taFinished);
 			} else {
 				k++;
 			}
@@ -303,6 +306,7 @@ public class GUIAnimator : MonoBehaviour {
 		k = 0;
 		while (k < m_lstFadables.Count) {
 			if (m_lstFadables[k].fElapsedDuration >= m_lstFadables[k].fTotalDuration) {
+				TimedFadingAnimation _taFinished = m_lstFadables[k];
 				// The final color is the queued base color with the target alpha, so RGB also
 				// returns to the value recorded in FadeTo.
 				Color _col = m_lstFadables[k].colBaseColor;
@@ -312,7 +316,7 @@ public class GUIAnimator : MonoBehaviour {
 				if (m_lstFadables[k].actCallback != null)
 					m_lstFadables[k].actCallback(m_lstFadables[k].aobjCallbackParams);
 
-				m_lstFadables.Remove(m_lstFadables[k]);
+				m_lstFadables.Remove(_taFinished);
 			} else {
 				k++;
 			}
@@ -926,8 +930,8 @@ public class GUIAnimator : MonoBehaviour {
     // Starts from the overlay's current alpha after a 0.05 s delay and lasts 0.8 s; this does not
     // activate the overlay, so it only shows if it is already active.
     FadeOut(ms_guaInstance.m_goTransitionBackground.GetComponent<MaskableGraphic>(), 0.05f, 0.8f, AnimationEasing.linear);
-    // Deactivates the overlay after 0.8 s of scaled time.
-    ms_guaInstance.StartCoroutine(ms_guaInstance.TransBackgroundCallbackEnd(0.8f));
+    // Deactivates the overlay after 0.85 s of scaled time, once its fade-out has ended.
+    ms_guaInstance.StartCoroutine(ms_guaInstance.TransBackgroundCallbackEnd(0.85f));
   }
 
   /// <summary>

@@ -751,7 +751,7 @@ public class GUIManager : MonoBehaviour
 		string sButtonName = string.Empty;
 		for (int iButton = 0; iButton < m_lstZoomButtons.Count; iButton++) {
 			bool bIsClicked = m_lstZoomButtons[iButton].GetComponent<ButtonScript>().m_sID == _sZoomButtonID;
-			SetZoomButtonColors(m_lstZoomButtons[iButton], _sZoomButtonID, bIsClicked);
+			SetZoomButtonColors(m_lstZoomButtons[iButton], m_lstZoomButtons[iButton].GetComponent<ButtonScript>().m_sID, bIsClicked);
 			if (m_lstZoomButtons[iButton].GetComponent<ButtonScript>().m_sID == _sZoomButtonID) {
 				sButtonName = m_lstZoomButtons[iButton].GetComponentInChildren<Text>().text;
 			}
@@ -918,7 +918,7 @@ public class GUIManager : MonoBehaviour
 			m_goApptViewMoveAppartPanel.SetActive(true);
 			m_stateMenuApptView.m_bOpened = true;
 
-			if (bNothingToLoad) {
+			if (bNothingToLoad && m_dicBalconEtBackground[sAppartName].m_sBalconPictureUrl == null) {
 				PlaceAllMedias(goPanelScroll, goMenu, true, m_bHorizontalRes, _bStartMinimized, 0f, 0.1f);
 			}
 		}
@@ -1789,7 +1789,7 @@ public class GUIManager : MonoBehaviour
 
 			if (_bAppartMode) {
 				string sAppartName = AppartmentBrowser.ms_strAppartmentName;
-				if (m_iNbrImagesToLoad >= LoadableMediaAmount(AppartmentBrowser.ms_strAppartmentSize, sAppartName)) {
+				if (m_iNbrImagesToLoad >= LoadableMediaAmount(AppartmentBrowser.ms_strAppartmentSize, sAppartName) + (m_dicBalconEtBackground[sAppartName].m_sBalconPictureUrl != null ? 1 : 0)) {
 					PlaceAllMedias(_goPanelScroll, _goMenu, true, m_bHorizontalRes, _bStartMinimized, 0.1f, 0.35f);
 				}
 			} else if (m_iNbrImagesToLoad >= LoadableMediaAmount(m_sPOISelectedID, "poi")) {
@@ -1806,6 +1806,7 @@ public class GUIManager : MonoBehaviour
 			WWW linkstream = new WWW(BuildAssetPath(url));
 			yield return linkstream;
 			m_rimgApptFullscreenBGImage.texture = linkstream.texture;
+			linkstream.Dispose();
 		}
 	}
 
@@ -1814,6 +1815,7 @@ public class GUIManager : MonoBehaviour
 		WWW linkstream = new WWW(BuildAssetPath(url));
 		yield return linkstream;
 		m_goApptViewMenuImageAppartFullscreen.GetComponent<RawImage>().texture = linkstream.texture;
+		linkstream.Dispose();
 		ShowImageAppartFullscreen();
 	}
 }

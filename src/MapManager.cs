@@ -1,10 +1,10 @@
 /*
  * Steps through the scene's maps with a full-screen fade. Start collects the tagged objects whose
- * names begin with "Map", sorts them, builds a 1x1 fader texture and shows the current map at
+ * names begin with "Map", sorts them, builds a 1x1 fader texture and shows the first map at
  * once. A non-instant change fades to the fader colour while lowering the camera, swaps the active
  * map at full cover, restores the camera height and fades back out. An index past either end loads
- * the next or previous scene instead. All state is static and reached through the first instance,
- * so the current map index keeps its value when a new MapManager starts.
+ * the next or previous scene instead. All state is static and reached through the first instance;
+ * a new MapManager starts on the first map.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -50,7 +50,7 @@ public class MapManager : MonoBehaviour {
 			
 			gatherMaps();
 			initFader();
-			gotoMap(ms_iCurMapIndex, true);
+			gotoMap(0, true);
 			
 		} else {
 			Debug.LogError("MapManager.cs (Start) on gameobject '" + this.gameObject.name + "' : An instance of this singleton already exists on gameobject '" + ms_singleton.gameObject.name + "'. Disabling duplicate.");

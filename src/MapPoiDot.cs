@@ -20,6 +20,8 @@ public class MapPoiDot : MonoBehaviour {
 	
 	
 	void OnMouseUpAsButton() {
-		m_goPOIToDisplay.SetActive(true);
+		if(this.enabled) {
+			m_goPOIToDisplay.SetActive(true);
+		}
 	}
 }

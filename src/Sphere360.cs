@@ -52,7 +52,7 @@ public class Sphere360 : MonoBehaviour
 			{
 				RaycastHit rhLastHitInfo = new RaycastHit();
 				bool didHit = Physics.Raycast(Camera.main.ScreenPointToRay(Input.GetTouch(0).position),out rhLastHitInfo);
-				if(didHit &&rhLastHitInfo.transform.gameObject.name=="POI360")
+				if(didHit &&rhLastHitInfo.transform.gameObject.tag=="POI360")
 				{
 					Active360(rhLastHitInfo);				
 				}

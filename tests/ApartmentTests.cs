@@ -184,6 +184,46 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThreePartModelStepsDownTwiceThenUpTwiceOnePartAtATime()
+		{
+			// Model A with a third part (a copy of its second), laid in the scene before it starts
+			typeof(AppartmentBrowser).GetField("ms_bAppartmentCamSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			HostRun run = new HostRun("DrataNor_Diva", 0);
+			GameObject goThird = UnityEngine.Object.Instantiate(HostRun.Find("Appt_1_1_A_1"));
+			goThird.name = "Appt_1_1_A_2";
+			goThird.transform.SetParent(HostRun.Find("Appartments").transform);
+			run.Run("frames 3", "ui ZoomButton(Clone)#2", "wait 5", "ui PanelUnAppart(Clone)#1", "clickon Layer_1_3_1_A", "wait 3");
+			run.Run("ui AddStageButton", "wait 2", "ui AddStageButton", "wait 2");
+			Assert.Equal(0f, Pos("Appt_1_1_A_1").y, 2);
+			Assert.Equal(0f, Pos("Appt_1_1_A_2").y, 2);
+			run.Run("ui RemoveStageButton", "wait 2", "ui RemoveStageButton", "wait 2");
+			Assert.Equal(1.5f, Pos("Appt_1_1_A_2").y, 2);
+			Assert.Equal(1.5f, Pos("Appt_1_1_A_1").y, 2);
+			Assert.Equal(0f, Pos("Appt_1_1_A_0").y, 2);
+		}
+
+		[Fact]
+		public void AnimationQueuedByAFinishedOnesCallbackRuns()
+		{
+			// Scaled time running ahead of real time, as a chained menu animation can meet it
+			HostRun run = Building();
+			RectTransform rt = (RectTransform)HostRun.Find("NomBatiment").transform;
+			Time.timeScale = 2f;
+			try
+			{
+				GUIAnimator.ScaleTo(rt, 2f, 2f, 0f, 0.5f, AnimationEasing.linear, o => GUIAnimator.ScaleTo(rt, 3f, 3f, 0f, 0.5f));
+				GUIAnimator.MoveTo(rt, 10f, 0f, 0f, 0.5f, AnimationEasing.linear, o => GUIAnimator.MoveTo(rt, 20f, 0f, 0f, 0.5f, AnimationEasing.linear));
+				run.Run("wait 1");
+			}
+			finally
+			{
+				Time.timeScale = 1f;
+			}
+			Assert.Equal(3f, rt.localScale.x, 2);
+			Assert.Equal(20f, rt.localPosition.x, 2);
+		}
+
+		[Fact]
 		public void ThumbnailOpensFullScreenWithAFadeZoomsAndClosesOnClick()
 		{
 			HostRun run = OpenA();

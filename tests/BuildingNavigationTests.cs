@@ -147,6 +147,17 @@ namespace Tests
 			Assert.True(Active("House_0") && Active("Trafic"));
 			Assert.Equal(0f, T("House_0").position.y, 2);
 			Assert.False(Active("POI_Park"));
+
+			// The surroundings hidden, then shown at once: the traffic comes back with them
+			run.Run("call - HideManager.hideHide True", "call - HideManager.showHide True", "frames 1");
+			Assert.True(Active("House_0") && Active("Trafic"));
+			// A hide that stops a show under way, then a show: the traffic comes back only once every house is up
+			run.Run("call - HideManager.showHide", "wait 2.5", "call - HideManager.hideHide", "wait 4", "call - HideManager.showHide");
+			for (int i = 0; i < 120 && !Active("Trafic"); i++)
+				run.Run("frames 1");
+			Assert.True(Active("Trafic"));
+			for (int i = 0; i < 6; i++)
+				Assert.Equal(0f, T("House_" + i).position.y, 2);
 		}
 
 		[Fact]
@@ -161,9 +172,10 @@ namespace Tests
 			Near(new Vector3(0f, 40f, -70f), T("BuildingCamera").position);
 			Assert.True(GUIManager.ms_gumInstance.IsClickEnabled());
 
-			// A floor jump of two or out of range is refused (the four floors are down: part 3)
+			// A floor jump of two, out of range or to the floor shown is refused (the four floors are down: part 3)
 			Assert.Contains("=> False", run.Run("call - BuildingBrowser.setAppartmentPart 4"));
 			Assert.Contains("=> False", run.Run("call - BuildingBrowser.setAppartmentPart 1"));
+			Assert.Contains("=> False", run.Run("call - BuildingBrowser.setAppartmentPart 3", "wait 1.5"));
 			Assert.Equal(3, BuildingBrowser.getCurPartIndex());
 			Assert.True(Active("Building_3") && Active("Building_2"));
 
@@ -208,6 +220,12 @@ namespace Tests
 			Assert.Equal(120f, new Vector2(vCam.x, vCam.z).magnitude, 1);
 			Assert.Equal(70f, vCam.y, 1);
 			Assert.Equal(fYaw, Signed(T("CompasArrow").eulerAngles.z), 1);
+
+			// A quick drag is capped at the zoom's speed both ways: one to the right and one to the left come back
+			run.Run("drag 100 300 1000 300 0.1", "wait 5");
+			Assert.True(Yaw() > fYaw + 5f);
+			run.Run("drag 1000 300 100 300 0.1", "wait 5");
+			Assert.Equal(fYaw, Yaw(), 0);
 
 			// Zoom 3 clamps the turn to 60 degrees from where it arrives (a few more with the damping)
 			run.Run("ui ZoomButton(Clone)#2", "wait 3.5");

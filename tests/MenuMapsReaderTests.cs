@@ -9,11 +9,10 @@ namespace Tests
 {
 	public class MenuMapsReaderTests
 	{
-		// The Maps scene as at the program's start: MapManager keeps its map index and fade in
-		// statics across scene loads, so an earlier test's last map would be shown first.
+		// The Maps scene as at the program's start: MapManager keeps its fade in statics across
+		// scene loads, so an earlier test's fade would go on.
 		private static HostRun Maps(int _iFrames = 3)
 		{
-			typeof(MapManager).GetField("ms_iCurMapIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 			typeof(MapManager).GetField("ms_bIsFading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			return new HostRun("Maps", _iFrames);
 		}
@@ -66,6 +65,9 @@ namespace Tests
 			run.Run("ui BtnLastMap", "wait 1.2");
 			Assert.DoesNotContain("scene:", run.Run("clickon NextMapArrow", "frames 10"));
 			Assert.Contains("scene: DrataNor_Diva", run.Run("frames 10"));
+			// A Maps scene loaded after that starts on its first map
+			run = new HostRun("Maps");
+			Assert.True(Active("Map01") && !Active("Map03"));
 		}
 
 		[Fact]
