@@ -62,7 +62,7 @@ public class ASBird : MonoBehaviour
         m_fRunawayDistance *= m_fRunawayDistance;
 
         // Initializations      : Navigation
-        setFlightArea();
+        setFlightArea(m_goFlightArea);
 
         // Initializations      : Speed
         if (m_fMoveSpeed < 0.01f)

@@ -118,7 +118,7 @@ public abstract class Entity : MonoBehaviour
 
 	public void setSpeedUpRatio(float _fRatio)
 	{
-		m_fSpeedUpRatio = Mathf.Clamp01(_fRatio);
+		m_fSpeedUpRatio = Mathf.Max(1f, _fRatio);
 	}
 
 

@@ -159,7 +159,7 @@ public class Follower : Entity
 		}
 
 		m_v3fTargetVector = (m_v3fTargetVector * m_fRotationSpeed) + transform.forward * (1f - m_fRotationSpeed);
-		lookAt(m_v3fTargetVector, m_bConstrainY);
+		lookAt(transform.position + m_v3fTargetVector, m_bConstrainY);
 		transform.position += (m_v3fTargetVector.normalized * (m_fCurSpeed * Time.deltaTime));
 	}
 

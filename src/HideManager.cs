@@ -36,6 +36,11 @@ public class HIDE_ELEMENT
 		if(_bImmediate)
 		{
             m_goHide.transform.position = m_v3fShownPos;
+
+			if(!_bHideTrafic)
+			{
+				HideManager.m_goHideContainer.SendMessage("incrHide");
+			}
 		}
 		else
 		{
@@ -192,6 +197,8 @@ public class HideManager : MonoBehaviour
     {
         if (m_lstHides != null)
         {
+            m_iNbrHideShowed = 0;
+
             foreach (HIDE_ELEMENT hide in m_lstHides)
             {
                 if (!hide.enabled())

@@ -36,7 +36,10 @@ public abstract class PathBase : MonoBehaviour
 
 		onStartEnd();
 
-		warm();
+		if (enabled)
+		{
+			warm();
+		}
 	}
 
 	void FixedUpdate()

@@ -26,7 +26,7 @@ public class PathTF : PathBase
 
     protected override void onStartBegin()
     {
-		
+		buildPath();
 	}
 
     protected override void onStartEnd()
@@ -102,7 +102,7 @@ public class PathTF : PathBase
 
 			_goFollower.GetComponentInChildren<Follower>().startFollower(this, m_lstWayPoints[0].transform.position, Random.Range(m_v2fSpeedRange.x, m_v2fSpeedRange.y), m_fRemainingWarmTime);
 			_goFollower.transform.parent.parent = m_goFollowersContainer.transform;
-			m_lstFollowers.Add(_goFollower);
+			m_lstFollowers.Add(_goFollower.transform.parent.gameObject);
 		}
 	}
 

@@ -79,7 +79,7 @@ public class Scale : MonoBehaviour
 	
 	float computeXScaling ()
 	{
-		m_fComputedOffset = m_v3fOriginalOBjectScale.x; 
+		m_fComputedOffset = transform.localScale.x; 
 		if (m_bMustScaleX)
 		{
 			m_fTimerX += Time.deltaTime;
@@ -135,7 +135,7 @@ public class Scale : MonoBehaviour
 	
 	float computeYScaling ()
 	{
-		m_fComputedOffset = m_v3fOriginalOBjectScale.y; 
+		m_fComputedOffset = transform.localScale.y; 
 		if (m_bMustScaleY)
 		{
 			m_fTimerY += Time.deltaTime;
@@ -191,7 +191,7 @@ public class Scale : MonoBehaviour
 	
 	float computeZScaling ()
 	{
-		m_fComputedOffset = m_v3fOriginalOBjectScale.z; 
+		m_fComputedOffset = transform.localScale.z; 
 		if (m_bMustScaleZ)
 		{
 			m_fTimerZ += Time.deltaTime;

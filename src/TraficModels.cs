@@ -35,13 +35,16 @@ public class TraficModels
 				}
 			}
 			m_lstModels.Sort(CompareModelByName);
+			calculateOverallWeight();
 		}
+		m_iTagWeight = 1;
 		m_bIsFolded = true;
 	}
 
 	public TraficModels(string _strTag, List<TraficModel> _lstModels)
 	{
 		m_strTag = _strTag;
+		m_iTagWeight = 1;
 		if (_lstModels != null)
 		{
 			m_lstModels = _lstModels;

@@ -62,6 +62,7 @@ public class VegetationManager : MonoBehaviour
             m_fFadeTime += Time.deltaTime;
             if (m_fFadeTime >= m_fFadeDuration)
             {
+                m_fFadeTime = m_fFadeDuration;
                 m_bIsFading = false;
             }
 

@@ -2,6 +2,7 @@
 // ASBird, ASFlightArea), scene effects (BlinkingNeons, BlinkingLayers, ProceduralHouses, SetActiveAtStart,
 // SetVisibleAtStart, PlayAnimOnTrigger, Fader, ApplicationQuit), and the mistakes their code checks for.
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -98,6 +99,11 @@ namespace Tests
 				"call TraficFactory TraficFactory.m_lstModels.0.getOverallWeight"));
 			Assert.Contains("=> 2", run.Run("call TraficFactory TraficFactory.m_lstModels.0.updateList Car_B,Bus",
 				"call TraficFactory TraficFactory.m_lstModels.0.getOverallWeight"));
+
+			// A tag group made in code, with a missing model: its weights count what it holds, and picks stay in it
+			TraficModels tmTrams = new TraficModels("Trams", new GameObject[] { new GameObject("Tram"), null });
+			for (int i = 0; i < 20; i++)
+				Assert.Equal("Tram(Clone)", TraficFactory.getFollower(new System.Collections.Generic.List<TraficModels> { tmTrams }).name);
 			Assert.Equal(new[] { "Bus", "Car_B" }, tm.m_lstModels.Select(m => m.m_goModel.name));
 		}
 
@@ -261,6 +267,15 @@ namespace Tests
 			run.Run("frames 3");
 			Assert.Same(HostRun.Find("ASFlightArea_Park"), anLamp.m_goLinkedFlightArea);
 			Assert.Equal(4, HostRun.Find("Birds").transform.childCount);
+
+			// With another flight area nearer the lamp, the lamp's birds keep the area their anchor links them to
+			run = new HostRun(SCENE, 0);
+			GameObject goPark = HostRun.Find("ASFlightArea_Park");
+			UnityEngine.Object.Instantiate(goPark).transform.position = HostRun.Find("ASAnchor_Lamp").transform.position;
+			run.Run("frames 3");
+			FieldInfo fiArea = typeof(ASBird).GetField("m_goFlightArea", BindingFlags.NonPublic | BindingFlags.Instance);
+			foreach (ASBird bird in HostRun.Find("Birds").GetComponentsInChildren<ASBird>())
+				Assert.Same(goPark, fiArea.GetValue(bird));
 
 			// No flight area at all: an error, and the module turns itself, its anchors and prefabs off; no bird
 			run = new HostRun(SCENE, 0);

@@ -23,7 +23,7 @@ namespace Tests
 			Scale sc = new GameObject("Scaling").AddComponent<Scale>();
 			sc.m_Scale_X = new TransformOpsValues(1.0f, 1.0f, false, true);
 			sc.m_Scade_Y = new TransformOpsValues();
-			sc.m_Scale_Z = new TransformOpsValues();
+			sc.m_Scale_Z = new TransformOpsValues(1.0f, 1.0f);
 			Engine.EndSceneLoad();
 
 			for (int i = 0; i < 30; i++)
@@ -41,6 +41,7 @@ namespace Tests
 			Assert.Equal(3.0f, tr.transform.position.z, 2);
 			Assert.Equal(1.0f, sc.transform.localScale.x, 2);
 			Assert.Equal(1.0f, sc.transform.localScale.y, 2);
+			Assert.Equal(2.0f, sc.transform.localScale.z, 2);
 		}
 
 		// MovingBuilding, NuagesManager, Billboard, SkyCam and LineRendererFollow in the building scene.
