@@ -38,7 +38,7 @@ public class CameraMovements : MonoBehaviour {
 
 
     private const int m_iNumCorners = 4;
-    private const int m_iNumZoomValues = 7;
+    private const int m_iNumZoomValues = (int)ZOOM_VALUE.MAX_ZOOM;
 
     private int m_iIndexCurZoom = -1;
     private float m_fMoveTimer = 0;

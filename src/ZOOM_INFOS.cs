@@ -62,7 +62,7 @@ public class ZOOM_INFOS
     // Check that the value are acceptable
     public bool validate(Transform _trsPivot)
 	{
-        if(  (int)m_eZoomValue          < 7
+        if(  m_eZoomValue               < ZOOM_VALUE.MAX_ZOOM
           && m_fTransitionTime          > 0.0f
           && m_fHorizontalSpeed         > 0.0f
           && m_fVerticalSpeed           > 0.0f
