@@ -29,7 +29,7 @@ public class AppartmentBrowser : MonoBehaviour {
     private static Vector3 m_v3fUnitZoomDir = Vector3.zero;
 
     private static Vector3 m_v3fOriginPosition = Vector3.zero;
-    private static Quaternion m_v3fOriginRotation = Quaternion.identity;
+    private static Quaternion m_quatOriginRotation = Quaternion.identity;
 
     private static Camera m_camBuilding;
     private static Camera m_camAppartment;
@@ -75,7 +75,7 @@ public class AppartmentBrowser : MonoBehaviour {
             m_singleton = this;
 
             m_v3fOriginPosition = transform.position;
-            m_v3fOriginRotation = transform.rotation;
+            m_quatOriginRotation = transform.rotation;
 
             defineCameras();
         }
@@ -297,7 +297,7 @@ public class AppartmentBrowser : MonoBehaviour {
             ms_bAppartmentCamSet = true;
 
             m_camAppartment.transform.position = m_v3fOriginPosition;
-            m_camAppartment.transform.rotation = m_v3fOriginRotation;
+            m_camAppartment.transform.rotation = m_quatOriginRotation;
         }
     }
 

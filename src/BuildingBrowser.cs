@@ -97,7 +97,7 @@ public class BuildingBrowser : CameraMovements {
                                                           "easetype", "easeOutExpo",
                                                           "time", m_fTime,
                                                           "oncompletetarget", m_singleton.gameObject,
-                                                          "oncomplete", "onModeDownComplete"));
+                                                          "oncomplete", "onMoveDownComplete"));
         } else {
             m_partCurrent.m_goPart.transform.position = v3fPos;
         }
@@ -127,7 +127,7 @@ public class BuildingBrowser : CameraMovements {
         }
     }
 
-    public void onModeDownComplete() {
+    public void onMoveDownComplete() {
         m_iChangingParts--;
     }
 

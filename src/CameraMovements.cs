@@ -69,10 +69,10 @@ public class CameraMovements : MonoBehaviour {
     private GameObject m_goDEBUG;
     public static ZOOM_VALUE m_eCurZoom = ZOOM_VALUE.ZOOM_NONE;
 
-    private GameObject poiButt;
+    private GameObject m_goPOIButton;
 
     private static bool m_bIsSaved = false;
-    private static float m_fSavecCurVerticalRotation = 0.0f;
+    private static float m_fSavedCurVerticalRotation = 0.0f;
     private static float m_fSavedLeanValue = 0.0f;
     private static ZOOM_VALUE m_eSavedZoomValue = ZOOM_VALUE.ZOOM_NONE;
     private static Vector3 m_v3fSavedCamPos = Vector3.zero;
@@ -89,7 +89,7 @@ public class CameraMovements : MonoBehaviour {
             m_singleton = this;
         }
 
-        poiButt = GameObject.Find("POIButton");
+        m_goPOIButton = GameObject.Find("POIButton");
         m_eCurZoom = ZOOM_VALUE.ZOOM_NONE;
         m_v2fPrevMousePos = m_v2fMouseDelta = Vector2.zero;
         m_v3fProjectedCam = m_v3fProjectionToGo = Vector3.zero;
@@ -133,13 +133,13 @@ public class CameraMovements : MonoBehaviour {
 
     bool checkZoomValues()
     {
-        bool zoomValMean = true;
+        bool bZoomValuesValid = true;
 
         for (int i = 0; i < m_iNumZoomValues; i++)
         {
             if (m_aZooms[i].validate(m_trsCameraPivot) == false)
             {
-                zoomValMean = false;
+                bZoomValuesValid = false;
             }
             else
             {
@@ -150,7 +150,7 @@ public class CameraMovements : MonoBehaviour {
             }
         }
 
-        return zoomValMean;
+        return bZoomValuesValid;
     }
 
 
@@ -242,17 +242,17 @@ public class CameraMovements : MonoBehaviour {
         {
             if (_eNewZoom != ZOOM_VALUE.ZOOM1 && m_eCurZoom == ZOOM_VALUE.ZOOM1)
             {
-                if ((poiButt.GetComponent<TogglePOIButton>().m_bToggle))
+                if ((m_goPOIButton.GetComponent<TogglePOIButton>().m_bToggle))
                 {
-                    poiButt.GetComponent<TogglePOIButton>().OnCLickButton();
+                    m_goPOIButton.GetComponent<TogglePOIButton>().OnCLickButton();
                 }
                     
-                poiButt.SetActive(false);
+                m_goPOIButton.SetActive(false);
 
             }
             else
             {
-                poiButt.SetActive(_eNewZoom == ZOOM_VALUE.ZOOM1);
+                m_goPOIButton.SetActive(_eNewZoom == ZOOM_VALUE.ZOOM1);
             }
 
             if (m_iIndexCurZoom != -1)
@@ -575,7 +575,7 @@ public class CameraMovements : MonoBehaviour {
             m_v3fProjectedCam.y = m_v3fProjectionToGo.y = m_v3fSavedCamPos.y <= m_fBuildingHeight ? m_v3fSavedCamPos.y : m_fBuildingHeight;
 
             m_fLeanValue = m_fSavedLeanValue;
-            m_fCurVerticalRotation = m_fSavecCurVerticalRotation;
+            m_fCurVerticalRotation = m_fSavedCurVerticalRotation;
             m_bIsSaved = false;
         }
     }
@@ -586,7 +586,7 @@ public class CameraMovements : MonoBehaviour {
 
         m_eSavedZoomValue = m_eCurZoom;
         m_v3fSavedCamPos = transform.position;
-        m_fSavecCurVerticalRotation = m_fCurVerticalRotation;
+        m_fSavedCurVerticalRotation = m_fCurVerticalRotation;
         m_fSavedLeanValue = m_fLeanValue;
     }
 

@@ -136,12 +136,12 @@ public abstract class Entity : MonoBehaviour
 			_boundsRes.center = transform.position;
 		}
 
-		Renderer[] _trTransforms = GetComponentsInChildren<Renderer>();
-		for (int _j = 0; _j < _trTransforms.Length; _j++)
+		Renderer[] _arrRenderers = GetComponentsInChildren<Renderer>();
+		for (int _j = 0; _j < _arrRenderers.Length; _j++)
 		{
-			if (_trTransforms[_j].GetType() != typeof(TrailRenderer))
+			if (_arrRenderers[_j].GetType() != typeof(TrailRenderer))
 			{
-				_boundsRes.Encapsulate(_trTransforms[_j].bounds);
+				_boundsRes.Encapsulate(_arrRenderers[_j].bounds);
 			}
 		}
 

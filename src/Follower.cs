@@ -121,8 +121,8 @@ public class Follower : Entity
 	private void warm(float _fWarmTime)
 	{
 		int i = 0;
-		int _fNbLoops = (int)(_fWarmTime / Time.deltaTime);
-		for (; i < _fNbLoops; i++)
+		int _iNbLoops = (int)(_fWarmTime / Time.deltaTime);
+		for (; i < _iNbLoops; i++)
 		{
 			FixedUpdate();
 		}

@@ -1546,7 +1546,7 @@ public class GUIManager : MonoBehaviour
 		m_nolPois = m_xdocData.GetElementsByTagName("poi");
 
 		// Zoom buttons
-		float i = 0.5f * (m_nolZooms.Count - 1);
+		float fButtonSlot = 0.5f * (m_nolZooms.Count - 1);
 		int iZoomValue = 0;
 		ZoomButtonColorData colorData = default(ZoomButtonColorData);
 		foreach (XmlNode xnZoom in m_nolZooms) {
@@ -1582,7 +1582,7 @@ public class GUIManager : MonoBehaviour
 					break;
 				}
 
-				rtZoom.localPosition = new Vector3(m_goZoomButtonPrefab.GetComponent<RectTransform>().localPosition.x, i * m_fButtonSpacing, 0f);
+				rtZoom.localPosition = new Vector3(m_goZoomButtonPrefab.GetComponent<RectTransform>().localPosition.x, fButtonSlot * m_fButtonSpacing, 0f);
 
 				colorData.m_cCircleInColor = GUIAnimator.HexToColor(xnZoom.Attributes["circleInColor"].InnerText.Replace("#", string.Empty));
 				colorData.m_cCircleInSelectedColor = GUIAnimator.HexToColor(xnZoom.Attributes["circleInSelectedColor"].InnerText.Replace("#", string.Empty));
@@ -1600,7 +1600,7 @@ public class GUIManager : MonoBehaviour
 				StartCoroutine(chargerIconeBouton(xnZoom.Attributes["picture"].InnerText, butZoom));
 				SetZoomButtonColors(butZoom, xnZoom.Attributes["id"].InnerText, (int)CameraMovements.m_singleton.m_eInitZoom == iZoomValue);
 				m_lstZoomButtons.Add(butZoom);
-				i--;
+				fButtonSlot--;
 			}
 			iZoomValue++;
 		}
@@ -1771,11 +1771,11 @@ public class GUIManager : MonoBehaviour
 		m_goApptViewMoveAppartPanel.transform.SetSiblingIndex(0);
 	}
 
-	private IEnumerator chargerIconeBouton(string url, Button b)
+	private IEnumerator chargerIconeBouton(string url, Button _butZoom)
 	{
 		WWW linkstream = new WWW(BuildAssetPath(url));
 		yield return linkstream;
-		b.GetComponentInChildren<RawImage>().texture = linkstream.texture;
+		_butZoom.GetComponentInChildren<RawImage>().texture = linkstream.texture;
 	}
 
 	private IEnumerator chargerImageAppart(string url, GameObject _goImageAppart, int _iPosition, GameObject _goMenu, GameObject _goPanelScroll, bool _bAppartMode, bool _bStartMinimized = false)

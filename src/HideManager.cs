@@ -61,13 +61,13 @@ public class HIDE_ELEMENT
 	}
 
 	// Hide 3D mesh
-	public void hide(bool m_bDisableAfter, bool _bImmediate = false)
+	public void hide(bool _bDisableAfter, bool _bImmediate = false)
 	{
 		if(_bImmediate)
 		{
             m_goHide.transform.position = m_v3fHiddenPos;
 
-			if(m_bDisableAfter)
+			if(_bDisableAfter)
 			{
 				disable();
 			}
@@ -76,7 +76,7 @@ public class HIDE_ELEMENT
 
 		iTween.StopByName(m_striTweenName);
 
-		if(m_bDisableAfter)
+		if(_bDisableAfter)
 		{
 			iTween.MoveTo(m_goHide, iTween.Hash(
 				"name"              ,  m_striTweenName,
@@ -176,16 +176,16 @@ public class HideManager : MonoBehaviour
 	static void gatherHides()
 	{
 		// Get all objects to be managed
-		GameObject[] tblstTem = GameObject.FindGameObjectsWithTag("Hide");
+		GameObject[] goHides = GameObject.FindGameObjectsWithTag("Hide");
 
-		foreach(GameObject go in tblstTem)
+		foreach(GameObject go in goHides)
 		{
 			m_lstHides.Add(new HIDE_ELEMENT(go));
         }
 
-        tblstTem = GameObject.FindGameObjectsWithTag("TraficManager");
+        goHides = GameObject.FindGameObjectsWithTag("TraficManager");
 
-        foreach (GameObject go in tblstTem)
+        foreach (GameObject go in goHides)
         {
             m_lstHidesTrafic.Add(new HIDE_ELEMENT(go));
         }
@@ -227,9 +227,9 @@ public class HideManager : MonoBehaviour
     }
 
     // Disable the gameobject that needs to fade
-    public void disable(GameObject _HideGO)
+    public void disable(GameObject _goHide)
     {
-        _HideGO.SetActive(false);
+        _goHide.SetActive(false);
     }
 
 

@@ -184,9 +184,9 @@ public class LayerManager : MonoBehaviour
                 if ((_strType == string.Empty) || (kvp.Key == _strType))
                 {
                     // Show all layers in category
-                    foreach (APPT_LAYER flk in kvp.Value)
+                    foreach (APPT_LAYER apptLayer in kvp.Value)
                     {
-                        flk.show(_bImmediate);
+                        apptLayer.show(_bImmediate);
                     }
                 }
             }
@@ -207,9 +207,9 @@ public class LayerManager : MonoBehaviour
                 if ((_strType == string.Empty) || (kvp.Key == _strType))
                 {
                     // Hide all layers in category
-                    foreach (APPT_LAYER flk in kvp.Value)
+                    foreach (APPT_LAYER apptLayer in kvp.Value)
                     {
-                        flk.hide(_bImmediate);
+                        apptLayer.hide(_bImmediate);
                     }
                 }
             }

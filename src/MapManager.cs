@@ -30,7 +30,7 @@ public class MapManager : MonoBehaviour {
 	private static int ms_iCurMapIndex;
 	private static int ms_iMapIndexToGo;
 	private static float ms_fFadeTimer;
-	private static float ms_fadeRatio;
+	private static float ms_fFadeRatio;
 	private static float ms_fBaseCameraHeight;
 	private static Vector3 ms_v3fCurCameraPos;
 	
@@ -93,10 +93,10 @@ public class MapManager : MonoBehaviour {
 			ms_fFadeTimer += Time.deltaTime;
 			// With m_fFadeTime 0.5, the ratio is 0.5 after 0.25 s. On the fade-out pass the alpha
 			// is then 1 - 0.5.
-			ms_fadeRatio = ms_fFadeTimer / ms_singleton.m_fFadeTime;
+			ms_fFadeRatio = ms_fFadeTimer / ms_singleton.m_fFadeTime;
 			
 			// Set fader alpha
-			changeFaderAlphaTo(ms_bFadeDir ? ms_fadeRatio : 1.0f - ms_fadeRatio);
+			changeFaderAlphaTo(ms_bFadeDir ? ms_fFadeRatio : 1.0f - ms_fFadeRatio);
 			
 			// Zoom while animing, if necessary
 			if(ms_bFadeDir && ms_singleton.m_fZoomSpeed > 0.0f) {
@@ -105,8 +105,8 @@ public class MapManager : MonoBehaviour {
 				Camera.main.transform.position = ms_v3fCurCameraPos;
 			}
 			
-			if(ms_fadeRatio >= 1.0f) {
-				ms_fadeRatio = 1.0f;
+			if(ms_fFadeRatio >= 1.0f) {
+				ms_fFadeRatio = 1.0f;
 				if(ms_bFadeDir) {
 					// The maps are swapped while the screen is fully covered. This call may load
 					// another scene instead.

@@ -39,15 +39,15 @@ public class POIManager : MonoBehaviour
 	{
         // Get all POIs
         ms_lstPOIS = new List<AIpoi>();
-        GameObject[] tblstTem = GameObject.FindGameObjectsWithTag("POI");
+        GameObject[] goPOIs = GameObject.FindGameObjectsWithTag("POI");
 
-        AIpoi tempoi;
+        AIpoi scrPOI;
 
-        foreach (GameObject go in tblstTem)
+        foreach (GameObject go in goPOIs)
         {
-            tempoi = go.GetComponent<AIpoi>();
-            if(tempoi != null)
-                ms_lstPOIS.Add(tempoi);
+            scrPOI = go.GetComponent<AIpoi>();
+            if(scrPOI != null)
+                ms_lstPOIS.Add(scrPOI);
         }
 	}
 

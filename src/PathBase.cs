@@ -173,10 +173,10 @@ public abstract class PathBase : MonoBehaviour
 
 	private void warm()
 	{
-		int _fNbLoops = (int)(m_fWarmTime / Time.deltaTime);
+		int _iNbLoops = (int)(m_fWarmTime / Time.deltaTime);
 		m_fRemainingWarmTime = m_fWarmTime;
 
-		for (int i = 0; i < _fNbLoops; i++)
+		for (int i = 0; i < _iNbLoops; i++)
 		{
 			m_fRemainingWarmTime -= Time.deltaTime;
 			FixedUpdate();

@@ -17,8 +17,8 @@ public class ProceduralHouses : MonoBehaviour {
 			randomFloat =  Random.Range(0f,1f);
 			ghouse.GetComponent<Renderer>().material = randomFloat>0.666f?m_matMur1:(randomFloat>0.333f?m_matMur2:m_matMur3);
 		}
-		GameObject[] lfhouses = GameObject.FindGameObjectsWithTag("ToitRandom");
-		foreach(GameObject ghouse in lfhouses) {
+		GameObject[] lgroofs = GameObject.FindGameObjectsWithTag("ToitRandom");
+		foreach(GameObject ghouse in lgroofs) {
 			randomFloat =  Random.Range(0f,1f);
 			ghouse.GetComponent<Renderer>().material = randomFloat>0.666f?m_matToit1:(randomFloat>0.333f?m_matToit2:m_matToit3);
 		}

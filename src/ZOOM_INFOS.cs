@@ -33,10 +33,10 @@ public class ZOOM_INFOS
 
     // Constructor
     public ZOOM_INFOS(
-        ZOOM_VALUE _fZoomValue,
+        ZOOM_VALUE _eZoomValue,
         float _fDistanceToPivot,
         float _fStartHeight,
-        bool _bHideSurroundings = false,
+        bool _bDisplaySurroundings = false,
         bool _bDisplayPOI = false,
         bool    _bDisplayLayers = false,
         bool _bDisplayTrafic = false,
@@ -45,10 +45,10 @@ public class ZOOM_INFOS
         float _fVerticalSpeed = 10.0f
     )
 	{
-        m_eZoomValue         = _fZoomValue;
+        m_eZoomValue         = _eZoomValue;
         m_fZoomDistance      = _fDistanceToPivot;
         m_fStartHeight       = _fStartHeight;
-        m_bDisplaySurroundings  = _bHideSurroundings;
+        m_bDisplaySurroundings  = _bDisplaySurroundings;
         m_bDisplayPOI           = _bDisplayPOI;
         m_bDisplayLayers        = _bDisplayLayers;
         m_bDisplayTrafic        = _bDisplayTrafic;

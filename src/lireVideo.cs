@@ -33,9 +33,9 @@ public class lireVideo : MonoBehaviour {
         return m_singleton;
     }
 
-    public void lancerLectureVideo(string ur, int padd)
+    public void lancerLectureVideo(string url, int padding)
 	{
-		StartCoroutine(lancerLectureVideoRoutine(ur, padd));
+		StartCoroutine(lancerLectureVideoRoutine(url, padding));
     }
 
     // Loads the video from StreamingAssets (url relative to it), then plays it with its sound
