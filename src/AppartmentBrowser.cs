@@ -142,7 +142,7 @@ public class AppartmentBrowser : MonoBehaviour {
         }
 
         if ((GUIManager.ms_gumInstance.CanAppartModelZoom()) && ms_fZoomDelta != 0.0f) {
-            float fZoomValue = ms_fCurZoomValue - (ms_fZoomDelta);
+            float fZoomValue = ms_fCurZoomValue - ms_fZoomDelta;
             fZoomValue = Mathf.Clamp(fZoomValue, m_v2fZoomClamp.x, m_v2fZoomClamp.y);
 
             if (fZoomValue != ms_fCurZoomValue) {
@@ -242,7 +242,7 @@ public class AppartmentBrowser : MonoBehaviour {
 
                     ms_bIsGallery = false;
 
-                    GUIAnimator.TransitionBackground(0.9f, new System.Action<object>(GUIManager.ms_gumInstance.BuildingToAppartTransition), null);
+                    GUIAnimator.TransitionBackground(0.9f, GUIManager.ms_gumInstance.BuildingToAppartTransition, null);
 
                     AppartmentManager.setAppartmentsPartsActive(true, m_lstAppartmentParts);
 

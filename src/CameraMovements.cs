@@ -381,7 +381,7 @@ public class CameraMovements : MonoBehaviour {
                     bCheckInput = true;
                 }
 
-                m_v2fPrevMousePos = (Vector2)Input.mousePosition;
+                m_v2fPrevMousePos = Input.mousePosition;
             }
             else
             {

@@ -6,7 +6,7 @@ public class Nuage : MonoBehaviour {
 	public float m_fRandomOffsetZ;
 	
 	void Start () {
-		m_fRandomOffsetX = Random.Range(0,250)/1.0f;
-		m_fRandomOffsetZ = Random.Range(0,250)/1.0f;
+		m_fRandomOffsetX = Random.Range(0,250);
+		m_fRandomOffsetZ = Random.Range(0,250);
 	}
 }

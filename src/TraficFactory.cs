@@ -138,7 +138,7 @@ public class TraficFactory : MonoBehaviour {
                 iCurWeight += _wantedModels.m_lstModels[i].m_iWeight;
             }while(iCurWeight <= iRandomValue);
 
-            return (GameObject)GameObject.Instantiate(_wantedModels.m_lstModels[i].m_goModel);
+            return GameObject.Instantiate(_wantedModels.m_lstModels[i].m_goModel);
         }
 
         return null;

@@ -323,7 +323,7 @@ public class documentReader : MonoBehaviour {
 
     void updateRects(bool _bForceUpdate = false)
     {
-        m_fNewResolutionRatio = (float)Screen.width / (float)Screen.height;
+        m_fNewResolutionRatio = (float)Screen.width / Screen.height;
         if (_bForceUpdate || m_fNewResolutionRatio != m_fCurResolutionRatio)
         {
             float fPageWidth = 0;
@@ -366,7 +366,7 @@ public class documentReader : MonoBehaviour {
     {
         _fPageHeight = Screen.height;
         _fPageY = 0;
-        _fPageWidth = _fPageHeight * ((float)m_texCurPage.width / (float)m_texCurPage.height);
+        _fPageWidth = _fPageHeight * ((float)m_texCurPage.width / m_texCurPage.height);
         _fPageX = (Screen.width - _fPageWidth) * 0.5f;
         m_recFillerLeft = new Rect(0, 0, _fPageX, Screen.height);
         m_recFillerRight = new Rect(_fPageX + _fPageWidth, 0, Screen.width - (_fPageX + _fPageWidth), Screen.height);
@@ -376,7 +376,7 @@ public class documentReader : MonoBehaviour {
     {
         _fPageWidth = Screen.width;
         _fPageX = 0;
-        _fPageHeight = _fPageWidth * ((float)m_texCurPage.height / (float)m_texCurPage.width);
+        _fPageHeight = _fPageWidth * ((float)m_texCurPage.height / m_texCurPage.width);
         _fPageY = (Screen.height - _fPageHeight) * 0.5f;
         m_recFillerLeft = new Rect(0, 0, Screen.width, _fPageY);
         m_recFillerRight = new Rect(0, _fPageY + _fPageHeight, Screen.width, Screen.height - (_fPageY + _fPageHeight));
