@@ -1,4 +1,4 @@
-// Jobs 6 to 11 and 13 to 15, through the host in the building scene: apartment types (PanelAppartScript), opening an
+// Through the host in the building scene: apartment types (PanelAppartScript), opening an
 // apartment or a gallery (LayerClicked, AppartmentBrowser), its model and stages, its media (full screen, video), its
 // menu and the way back, vegetation zones, day/night and the 360° view, with the error paths they rest on.
 using System;

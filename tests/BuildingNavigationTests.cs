@@ -1,5 +1,5 @@
-// Building scene, jobs 1 (start-up from dataV2.xml), 2 (zoom), 3 (orbit and compass), 4 (idle), 5 (building floors),
-// 12 (POIs), 16 (ambient), and the refused requests and the way back that they rest on.
+// Building scene: start-up from dataV2.xml, zoom, orbit and compass, idle, building floors, POIs, ambient,
+// and the refused requests and the way back that they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 17, 18 and 20 in the building scene: traffic (TraficFactory, PathTF, Follower), birds (AeroSimulator, ASAnchor,
+// In the building scene: traffic (TraficFactory, PathTF, Follower), birds (AeroSimulator, ASAnchor,
 // ASBird, ASFlightArea), scene effects (BlinkingNeons, BlinkingLayers, ProceduralHouses, SetActiveAtStart,
 // SetVisibleAtStart, PlayAnimOnTrigger, Fader, ApplicationQuit), and the mistakes their code checks for.
 using System.Linq;

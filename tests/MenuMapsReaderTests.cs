@@ -1,4 +1,4 @@
-// Jobs 21 to 23, through the host: the Maps scene (MapManager, NextMapOnClick, MapPoiDot/MapPoiClose,
+// Through the host: the Maps scene (MapManager, NextMapOnClick, MapPoiDot/MapPoiClose,
 // ClickablePlane/ClickableTarget, PlaneSlider), the Menu scene (MenuButton, MenuAnimatedBackground,
 // returnMenuButton) and the Gallery scene (documentReader), with their error paths.
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Job 19, scene animations: Rotate, Translate and Scale move what they hold over frames.
+// Scene animations: Rotate, Translate and Scale move what they hold over frames.
 using UnityEngine;
 using Xunit;
 
