@@ -91,7 +91,7 @@ public class LayerManager : MonoBehaviour
 
 
     // [TYPE] , liste d'appartements
-    static Dictionary<string, List<APPT_LAYER>> m_aApptLayers;
+    static Dictionary<string, List<APPT_LAYER>> m_dicApptLayers;
 
     /***********************************************************************************/
 
@@ -125,7 +125,7 @@ public class LayerManager : MonoBehaviour
 
         m_fMaxAlpha         = (m_fMaxAlphaLayer >= 0.0f ? (m_fMaxAlphaLayer <= 1.0f ? m_fMaxAlphaLayer : 1.0f) : 0.0f);
         m_fMoveDuration     = m_fDisplacementDuration;
-        m_aApptLayers       = new Dictionary<string, List<APPT_LAYER>>();
+        m_dicApptLayers     = new Dictionary<string, List<APPT_LAYER>>();
     }
 
     /***********************************************************************************/
@@ -147,13 +147,13 @@ public class LayerManager : MonoBehaviour
                 string strModelName = splitted[4];
 
                 // Create new entry in dictionnary if it doesn't exist
-                if (!m_aApptLayers.ContainsKey(strName))
+                if (!m_dicApptLayers.ContainsKey(strName))
                 {
-                    m_aApptLayers[strName] = new List<APPT_LAYER>();
+                    m_dicApptLayers[strName] = new List<APPT_LAYER>();
                 }
 
                 // Create objects and add them to new entry
-                m_aApptLayers[strName].Add(new APPT_LAYER(go, "apptLayer" + nbLayer));
+                m_dicApptLayers[strName].Add(new APPT_LAYER(go, "apptLayer" + nbLayer));
 
                 if (go.GetComponent<LayerClicked>() == null)
                 {
@@ -176,10 +176,10 @@ public class LayerManager : MonoBehaviour
     // Show layers
     public static void showLayers(string _strType = "", bool _bImmediate = false)
     {
-        if (m_aApptLayers != null)
+        if (m_dicApptLayers != null)
         {
             // For all entry...
-            foreach (KeyValuePair<string, List<APPT_LAYER>> kvp in m_aApptLayers)
+            foreach (KeyValuePair<string, List<APPT_LAYER>> kvp in m_dicApptLayers)
             {
                 if ((_strType == string.Empty) || (kvp.Key == _strType))
                 {
@@ -199,10 +199,10 @@ public class LayerManager : MonoBehaviour
     // Hide layers
     public static void hideLayers(string _strType = "", bool _bImmediate = false)
     {
-        if (m_aApptLayers != null)
+        if (m_dicApptLayers != null)
         {
             // For all entry...
-            foreach (KeyValuePair<string, List<APPT_LAYER>> kvp in m_aApptLayers)
+            foreach (KeyValuePair<string, List<APPT_LAYER>> kvp in m_dicApptLayers)
             {
                 if ((_strType == string.Empty) || (kvp.Key == _strType))
                 {
