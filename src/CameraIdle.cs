@@ -162,7 +162,7 @@ public class CameraIdle : MonoBehaviour
 
         do
         {
-            eChoice = (IDLE_MOVEMENT)(Random.Range((int)IDLE_MOVEMENT.IDLE_ZOOM_1, (int)IDLE_MOVEMENT.MAX_IDLE));
+            eChoice = (IDLE_MOVEMENT)Random.Range((int)IDLE_MOVEMENT.IDLE_ZOOM_1, (int)IDLE_MOVEMENT.MAX_IDLE);
         }
         while (isNewActionValid(eChoice) == false);
 

@@ -242,7 +242,7 @@ public class CameraMovements : MonoBehaviour {
         {
             if (_eNewZoom != ZOOM_VALUE.ZOOM1 && m_eCurZoom == ZOOM_VALUE.ZOOM1)
             {
-                if ((m_goPOIButton.GetComponent<TogglePOIButton>().m_bToggle))
+                if (m_goPOIButton.GetComponent<TogglePOIButton>().m_bToggle)
                 {
                     m_goPOIButton.GetComponent<TogglePOIButton>().OnCLickButton();
                 }
